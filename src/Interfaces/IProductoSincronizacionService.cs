@@ -1,0 +1,12 @@
+using System.Threading.Tasks;
+
+namespace WorkerServiceZalleTia.Interfaces
+{
+    /// <summary>
+    /// Product synchronisation with no result value.
+    /// </summary>
+    public interface IProductoSincronizacionService
+    {
+        Task Sincronzar();
+    }
+}

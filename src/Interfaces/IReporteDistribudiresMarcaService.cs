@@ -1,0 +1,12 @@
+using System.Threading.Tasks;
+
+namespace WorkerServiceZalleTia.Interfaces
+{
+	/// <summary>
+	/// Sends the brand dealer report.
+	/// </summary>
+	public interface IReporteDistribudiresMarcaService
+	{
+		Task EnviarReporteDistribuidoresMelvirix();
+	}
+}

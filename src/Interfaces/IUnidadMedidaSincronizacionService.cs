@@ -1,0 +1,12 @@
+using System.Threading.Tasks;
+
+namespace WorkerServiceZalleTia.Interfaces
+{
+    /// <summary>
+    /// Synchronisation that reports success as a bool.
+    /// </summary>
+    public interface IUnidadMedidaSincronizacionService
+    {
+        Task<bool> Sincronzar();
+    }
+}

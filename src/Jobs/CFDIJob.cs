@@ -1,0 +1,28 @@
+using Quartz;
+using System.Threading.Tasks;
+using WorkerServiceZalleTia.Interfaces;
+
+namespace WorkerServiceZalleTia.Jobs
+{
+    /// <summary>
+    /// Runs may overlap, since no DisallowConcurrentExecution is set.
+    /// </summary>
+    public  class CFDIJob : IJob
+    {
+        private readonly ICFDIService _CFDIService;
+
+        public CFDIJob(ICFDIService cfdiService)
+        {
+            _CFDIService = cfdiService;
+        }
+
+        /// <summary>
+        /// UUID processing is synchronous. The task is returned after it finishes.
+        /// </summary>
+        public Task Execute(IJobExecutionContext context)
+        {
+            _CFDIService.ProcesaUuids();
+            return Task.CompletedTask;
+        }
+    }
+}

@@ -1,0 +1,30 @@
+using Quartz;
+using System.Threading.Tasks;
+using WorkerServiceZalleTia.Interfaces;
+
+namespace WorkerServiceZalleTia.Jobs
+{
+    /// <summary>
+    /// Quartz serializes runs, so one report is sent at a time.
+    /// </summary>
+    [DisallowConcurrentExecution]
+    public class EnviarReporteDistribuidoresMelvirixJob : IJob
+    {
+        private readonly IReporteDistribudiresMarcaService _reporteDistribudiresMarcaService;
+
+        public EnviarReporteDistribuidoresMelvirixJob(IReporteDistribudiresMarcaService reporteDistribudiresMarcaService)
+        {
+            _reporteDistribudiresMarcaService = reporteDistribudiresMarcaService;
+        }
+
+        /// <summary>
+        /// The report is sent synchronously. The completed task is returned only after it finishes.
+        /// </summary>
+        public Task Execute(IJobExecutionContext context)
+        {
+            _reporteDistribudiresMarcaService.EnviarReporteDistribuidoresMelvirix();
+            
+            return Task.CompletedTask;
+        }
+    }
+}

@@ -1,0 +1,33 @@
+using Microsoft.Extensions.Logging;
+using Quartz;
+using System.Threading.Tasks;
+using WorkerServiceZalleTia.Configuration;
+using WorkerServiceZalleTia.Interfaces;
+using WorkerServiceZalleTia.Models.ToastModels;
+
+namespace WorkerServiceZalleTia.Jobs
+{
+	/// <summary>
+	/// Runs the download of Toast sales categories when its Quartz trigger fires.
+	/// </summary>
+	public class ToastCategoriesJob : IJob
+	{
+		private readonly ILogger<ToastCategoriesJob> _logger;
+		private readonly IToastService _toastService;
+
+		public ToastCategoriesJob(ILogger<ToastCategoriesJob> logger, IToastService toastService)
+		{
+			_logger = logger;
+			_toastService = toastService;
+		}
+		public Task Execute(IJobExecutionContext context)
+		{
+			// Both log lines run on the calling thread around a call whose returned task is not
+			// awaited here.
+			_logger.LogInformation($"Iniciando de descarga de SalesCategories Toast...");
+			_toastService.DescargaCategories();
+			_logger.LogInformation($"Finalizando descarga de SalesCategories Toast...");
+			return Task.CompletedTask;
+		}
+	}
+}

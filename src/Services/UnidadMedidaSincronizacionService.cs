@@ -1,0 +1,143 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net.Http;
+using System.Threading.Tasks;
+using Microsoft.Extensions.Configuration;
+using Microsoft.Extensions.Logging;
+using Newtonsoft.Json;
+using RestSharp;
+using WorkerServiceZalleTia.Interfaces;
+using WorkerServiceZalleTia.Models.ApiEcommerce;
+using WorkerServiceZalleTia.Models.ApiMasterZalleTia;
+
+namespace WorkerServiceZalleTia.Services
+{
+    /// <summary>
+    /// Reads pending units of measure from the master API and sends them to the e-commerce API. It
+    /// then posts the per-item results back to the master API.
+    /// </summary>
+    public class UnidadMedidaSincronizacionService: IUnidadMedidaSincronizacionService
+    {
+        private readonly IConfiguration _configuration;
+        private readonly ILogger<ProductoSincronizacionService> _logger;
+
+        public UnidadMedidaSincronizacionService(IConfiguration configuration,
+            ILogger<ProductoSincronizacionService> logger)
+        {
+            _configuration = configuration;
+            _logger = logger;
+        }
+        /// <summary>
+        /// Returns true when there is nothing to sync; otherwise it returns the confirmation
+        /// result. If the e-commerce call fails, an empty result list is still sent for
+        /// confirmation.
+        /// </summary>
+        public async Task<bool> Sincronzar()
+        {
+            var success = true;
+            var data = await GetSincronizacionData();
+            if (data.Any())
+            {
+                var sincronizacionResultado = await Sincronizacion(data);
+                success = await ConfirmarSincronizacion(sincronizacionResultado);
+                _logger.LogInformation("Sincronizacion de unidades de medida finalizado: {0}", JsonConvert.SerializeObject(sincronizacionResultado));
+            }
+            return success;
+        }
+
+        /// <summary>
+        /// Any failure returns an empty list, and Sincronzar treats that as nothing to sync.
+        /// Failures include an HTTP error, Success being false and unreadable JSON.
+        /// </summary>
+        private async Task<List<UnidadMedidaSincronizacionData>> GetSincronizacionData()
+        {
+            try
+            {
+                var maestroAPIClient = new RestClient(_configuration["Servicios:ApiMaster:UrlBase"]);
+                var productosGetUM = new RestRequest(_configuration["Servicios:ApiMaster:GetSincronizacionUnidadMedida"], Method.Get);
+                // The IdDealer header chooses which dealer's units the master API returns.
+                productosGetUM.AddHeader("IdDealer", _configuration["Servicios:ApiMaster:IdDealer"]);
+                var productosUM = await maestroAPIClient.ExecuteAsync(productosGetUM);
+                if (productosUM.IsSuccessful)
+                {
+                    var response = JsonConvert.DeserializeObject<ApiMasterBaseResponse>(productosUM.Content.ToString());
+                    if (response.Success)
+                    {
+                        // Data comes back as an untyped object, so it is turned back into JSON
+                        // text and parsed again into the typed list.
+                        var data = JsonConvert.DeserializeObject<List<UnidadMedidaSincronizacionData>>(response.Data.ToString());
+                        return data;
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                _logger.LogError(ex, "UnidadMedidaSincronizacionService.GetSincronizacionData");
+            }
+            return new List<UnidadMedidaSincronizacionData>();
+        }
+
+        /// <summary>
+        /// Posts the list as JSON. Returns an empty list on any failure, or when Finalizado is
+        /// false or Object is null.
+        /// </summary>
+        private async Task<List<ConfirmaSincronizacionResponse>> Sincronizacion(object productos)
+        {
+            var data = new List<ConfirmaSincronizacionResponse>();
+
+            try
+            {
+                var ecommClient = new RestClient(_configuration["Servicios:ECommerceAPI:UrlBase"]);
+                var editGrupos = new RestRequest(_configuration["Servicios:ECommerceAPI:SincronizaUnidadesMedida"], Method.Post);
+                editGrupos.AddHeader("Content-Type", "application/json");
+                editGrupos.AddJsonBody(productos, "application/json");
+                var response = await ecommClient.ExecutePostAsync(editGrupos);
+                if (response.IsSuccessful)
+                {
+                    var result = JsonConvert.DeserializeObject<ECommerceApiBaseResponse>(response.Content.ToString());
+                    if (result.Finalizado && result.Object != null)
+                    {
+                        data = JsonConvert.DeserializeObject<List<ConfirmaSincronizacionResponse>>(result.Object.ToString());
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                _logger.LogError(ex, "UnidadMedidaSincronizacionService.Sincronizacion");
+            }
+
+            return data;
+        }
+
+        /// <summary>
+        /// Returns true only when the POST succeeds and the master API reports Success. Any other
+        /// outcome, including an exception, gives false.
+        /// </summary>
+        private async Task<bool> ConfirmarSincronizacion(object productos)
+        {
+
+            try
+            {
+                var maestroAPIClient = new RestClient(_configuration["Servicios:ApiMaster:UrlBase"]);
+                var productosPostCS = new RestRequest(_configuration["Servicios:ApiMaster:ConfirmaSincronizacionUnidadMedida"], Method.Post);
+                productosPostCS.AddHeader("Content-Type", "application/json");
+                productosPostCS.AddHeader("IdDealer", _configuration["Servicios:ApiMaster:IdDealer"]);
+                productosPostCS.AddJsonBody(productos, "application/json");
+                var productosUMIDsPostCS = await maestroAPIClient.ExecutePostAsync(productosPostCS);
+                if (productosUMIDsPostCS.IsSuccessful)
+                {
+                    var response = JsonConvert.DeserializeObject<ApiMasterBaseResponse>(productosUMIDsPostCS.Content.ToString());
+
+                    return response.Success;
+                }
+            }
+            catch (Exception ex)
+            {
+                _logger.LogError(ex, "UnidadMedidaSincronizacionService.ConfirmarSincronizacion");
+            }
+
+            return false;
+        }
+    }
+}

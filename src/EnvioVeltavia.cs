@@ -8,15 +8,6 @@ using Quartz;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System.Dynamic;
-using WorkerServiceZalleTia.Domain.VeltaviaModel.GetSalesParameterModel;
-using WorkerServiceZalleTia.Domain.VeltaviaModel.GetSales;
-using WorkerServiceZalleTia.Domain.VeltaviaModel.GetServices;
-using WorkerServiceZalleTia.Domain.VeltaviaModel.GetInventoryParameterModel;
-using WorkerServiceZalleTia.Domain.VeltaviaModel.GetCustomers;
-using WorkerServiceZalleTia.Domain.VeltaviaModel.GetCatalogs;
-using WorkerServiceZalleTia.Domain.VeltaviaModel.GetInsurances;
-using WorkerServiceZalleTia.Domain.VeltaviaModel.GetNewInventory;
-using WorkerServiceZalleTia.Domain.VeltaviaModel.GetUsedInventory;
 using BitacoraHelper.Models;
 
 namespace WorkerServiceZalleTia

@@ -33,7 +33,6 @@ namespace WorkerServiceZalleTia
                         // Jobs are created through the DI container with a scope per execution,
                         // which is what lets the scoped services registered below be injected into
                         // them.
-                        q.UseMicrosoftDependencyInjectionScopedJobFactory();
 
                         // Agregar los trabajos aquí
                         q.AddJobAndTrigger<ProcesadorSolicitudesJob>(hostContext.Configuration);

@@ -1,5 +1,4 @@
 using System.Threading.Tasks;
-using WorkerServiceZalleTia.Models.ToastModels;
 
 namespace WorkerServiceZalleTia.Interfaces
 {

@@ -3,7 +3,6 @@ using Quartz;
 using System.Threading.Tasks;
 using WorkerServiceZalleTia.Configuration;
 using WorkerServiceZalleTia.Interfaces;
-using WorkerServiceZalleTia.Models.ToastModels;
 
 namespace WorkerServiceZalleTia.Jobs
 {

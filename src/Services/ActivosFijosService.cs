@@ -3,7 +3,6 @@ using System;
 using System.Net;
 using System.Net.Http;
 using System.Threading.Tasks;
-using WorkerServiceZalleTia.Helper;
 using WorkerServiceZalleTia.Interfaces;
 using WorkerServiceZalleTia.Models.ApiMasterZalleTia;
 using Microsoft.Extensions.Configuration;

@@ -33,9 +33,9 @@ namespace WorkerServiceZalleTia.Services
 				HttpClient client = new HttpClient(handlder);
 				client.BaseAddress = new Uri(configManager.KeysSettings.ServiceApiUrl);
 
-				// disposeClient is false, so RestClient leaves the HttpClient undisposed when it
+				// disposeHttpClient is false, so RestClient leaves the HttpClient undisposed when it
 				// is itself disposed.
-				var restClient = new RestClient(client, disposeClient: false);
+				var restClient = new RestClient(client, disposeHttpClient: false);
 
 				var request = new RestRequest(configManager.KeysSettings.UrlParameter + "GetParametros", Method.Get);
 				_logger.LogInformation("Obteniendo configuracion clientes en API: {client}. Dealer: {dealer}",

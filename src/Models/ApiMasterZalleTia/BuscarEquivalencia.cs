@@ -1,4 +1,3 @@
-using WorkerServiceZalleTia.Helpers;
 
 namespace WorkerServiceZalleTia.Models.ApiMasterZalleTia
 {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using WorkerServiceZalleTia.Helpers;
 
 namespace WorkerServiceZalleTia.Models.ApiMasterZalleTia
 {

@@ -35,10 +35,12 @@ namespace WorkerServiceZalleTia
                         // them.
 
                         // Agregar los trabajos aquí
+                        q.AddJobAndTrigger<TestJob>(hostContext.Configuration);
                         q.AddJobAndTrigger<ProcesadorSolicitudesJob>(hostContext.Configuration);
                         // Each job's trigger comes from configuration through AddJobAndTrigger, so
                         // a job added here also needs its schedule entry in the settings.
                         q.AddJobAndTrigger<SincronizaProductoJob>(hostContext.Configuration);
+                        q.AddJobAndTrigger<CargaInicialProductoJob>(hostContext.Configuration);
                         q.AddJobAndTrigger<SincronizadorPersonaJob>(hostContext.Configuration);
                         q.AddJobAndTrigger<VeltaviaJob>(hostContext.Configuration);
 

@@ -180,47 +180,28 @@ namespace WorkerServiceZalleTia.Tests
             Assert.Equal("Bearer token-master-local", Header(requests[1], "Authorization"));
         }
 
-        [Fact]
-        public async Task ExtraerExpedientesActualizarJob_SendsDossiersToTheSuiteAndItsAnswerBack()
+        [Theory]
+        [InlineData("ExtraerExpedientesActualizarJob", "UpdateDMS", "", "PED-004", "Expediente actualizado")]
+        [InlineData("AgregarUnidadExpedienteJob", "PurchaseDMS", "?dossierId=3001", "3VW1K1AJ5EM000001", "Unidad agregada")]
+        public async Task IDocCarDossierJob_SendsTheDossierToTheSuiteAndItsAnswerBack(string job, string endpoint, string query, string pending, string answer)
         {
             using var s = new StandIn();
 
-            await s.RunJob("ExtraerExpedientesActualizarJob");
-            var requests = await s.Until(r => r.Count(x => x.Path == "/master/api/iDocCar/UpdateDMS") == 2);
+            await s.RunJob(job);
+            var requests = await s.Until(r => r.Count(x => x.Path == "/master/api/iDocCar/" + endpoint) == 2);
 
             var dealer01 = requests.Take(6).ToList();
             Assert.Equal(new[]
             {
-                "POST /master/connect/token ", "GET /master/api/iDocCar/GetUpdateDMS DEALER01",
-                "POST /suite/identity/connect/token ", "POST /suite/api/iDocCar/UpdateDMS ",
-                "POST /master/connect/token ", "POST /master/api/iDocCar/UpdateDMS DEALER01",
+                "POST /master/connect/token ", $"GET /master/api/iDocCar/Get{endpoint} DEALER01",
+                "POST /suite/identity/connect/token ", $"POST /suite/api/iDocCar/{endpoint}{query} ",
+                "POST /master/connect/token ", $"POST /master/api/iDocCar/{endpoint} DEALER01",
             }, dealer01.Select(r => Line(r, "idDistribuidor")));
             Assert.Equal("Bearer token-master-local", Header(dealer01[1], "Authorization"));
             Assert.Equal("Bearer token-suite-local", Header(dealer01[3], "Authorization"));
             Assert.Equal("OU001", Header(dealer01[3], "OrganizedUnitCode"));
-            Assert.Contains("PED-004", dealer01[3].Body);
-            Assert.Contains("Expediente actualizado", dealer01[5].Body);
-            Assert.Equal("DEALER02", Header(requests.Last(), "idDistribuidor"));
-        }
-
-        [Fact]
-        public async Task AgregarUnidadExpedienteJob_SendsTheUnitToTheSuiteAndItsAnswerBack()
-        {
-            using var s = new StandIn();
-
-            await s.RunJob("AgregarUnidadExpedienteJob");
-            var requests = await s.Until(r => r.Count(x => x.Path == "/master/api/iDocCar/PurchaseDMS") == 2);
-
-            var dealer01 = requests.Take(6).ToList();
-            Assert.Equal(new[]
-            {
-                "POST /master/connect/token ", "GET /master/api/iDocCar/GetPurchaseDMS DEALER01",
-                "POST /suite/identity/connect/token ", "POST /suite/api/iDocCar/PurchaseDMS?dossierId=3001 ",
-                "POST /master/connect/token ", "POST /master/api/iDocCar/PurchaseDMS DEALER01",
-            }, dealer01.Select(r => Line(r, "idDistribuidor")));
-            Assert.Equal("OU001", Header(dealer01[3], "OrganizedUnitCode"));
-            Assert.Contains("3VW1K1AJ5EM000001", dealer01[3].Body);
-            Assert.Contains("Unidad agregada", dealer01[5].Body);
+            Assert.Contains(pending, dealer01[3].Body);
+            Assert.Contains(answer, dealer01[5].Body);
             Assert.Equal("DEALER02", Header(requests.Last(), "idDistribuidor"));
         }
 

@@ -19,10 +19,9 @@ namespace WorkerServiceZalleTia.Jobs
         /// <summary>
         /// UUID processing is synchronous. The task is returned after it finishes.
         /// </summary>
-        public Task Execute(IJobExecutionContext context)
+        public async Task Execute(IJobExecutionContext context)
         {
-            _CFDIService.ProcesaUuids();
-            return Task.CompletedTask;
+            await _CFDIService.ProcesaUuids();
         }
     }
 }

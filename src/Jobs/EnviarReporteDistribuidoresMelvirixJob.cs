@@ -20,11 +20,9 @@ namespace WorkerServiceZalleTia.Jobs
         /// <summary>
         /// The report is sent synchronously. The completed task is returned only after it finishes.
         /// </summary>
-        public Task Execute(IJobExecutionContext context)
+        public async Task Execute(IJobExecutionContext context)
         {
-            _reporteDistribudiresMarcaService.EnviarReporteDistribuidoresMelvirix();
-            
-            return Task.CompletedTask;
+            await _reporteDistribudiresMarcaService.EnviarReporteDistribuidoresMelvirix();
         }
     }
 }

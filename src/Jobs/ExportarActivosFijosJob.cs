@@ -21,10 +21,9 @@ namespace WorkerServiceZalleTia.Jobs
         /// The export runs synchronously, so the job ends only when it returns. An exception goes
         /// to Quartz.
         /// </summary>
-        public Task Execute(IJobExecutionContext context)
+        public async Task Execute(IJobExecutionContext context)
         {
-            _activosFijosService.ExportarActivosFijos();
-            return Task.CompletedTask;
+            await _activosFijosService.ExportarActivosFijos();
         }
     }
 }

@@ -20,10 +20,9 @@ namespace WorkerServiceZalleTia.Jobs
         /// <summary>
         /// Blocks until the extraction ends.
         /// </summary>
-        public Task Execute(IJobExecutionContext context)
+        public async Task Execute(IJobExecutionContext context)
         {
-            _extraerExpedienteService.ExtraerInformacionExpedientesActualizar();
-            return Task.CompletedTask;
+            await _extraerExpedienteService.ExtraerInformacionExpedientesActualizar();
         }
     }
 }

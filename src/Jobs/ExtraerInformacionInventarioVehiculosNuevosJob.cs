@@ -20,10 +20,9 @@ namespace WorkerServiceZalleTia.Jobs
         /// <summary>
         /// The extraction blocks until done. Exceptions reach Quartz.
         /// </summary>
-        public Task Execute(IJobExecutionContext context)
+        public async Task Execute(IJobExecutionContext context)
         {
-            _extractorGeneralService.ExtraerInformacionInventarioVehiculosNuevos();
-            return Task.CompletedTask;
+            await _extractorGeneralService.ExtraerInformacionInventarioVehiculosNuevos();
         }
     }
 }

@@ -20,10 +20,9 @@ namespace WorkerServiceZalleTia.Jobs
         /// <summary>
         /// Blocks until done. Exceptions reach Quartz.
         /// </summary>
-        public Task Execute(IJobExecutionContext context)
+        public async Task Execute(IJobExecutionContext context)
         {
-            _extractorGeneralService.ExtraerInformacionVentaServicios();
-            return Task.CompletedTask;
+            await _extractorGeneralService.ExtraerInformacionVentaServicios();
         }
     }
 }

@@ -19,10 +19,9 @@ namespace WorkerServiceZalleTia.Jobs
         /// <summary>
         /// Synchronous call. Any exception propagates to Quartz.
         /// </summary>
-        public Task Execute(IJobExecutionContext context)
+        public async Task Execute(IJobExecutionContext context)
         {
-            _activosFijosService.ImportarBajasActivosFijos();
-            return Task.CompletedTask;
+            await _activosFijosService.ImportarBajasActivosFijos();
         }
     }
 }

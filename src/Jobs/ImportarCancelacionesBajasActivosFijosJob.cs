@@ -20,10 +20,9 @@ namespace WorkerServiceZalleTia.Jobs
         /// <summary>
         /// Runs synchronously, and the completed task is returned only afterwards.
         /// </summary>
-        public Task Execute(IJobExecutionContext context)
+        public async Task Execute(IJobExecutionContext context)
         {
-            _activosFijosService.ImportarCancelacionesBajasActivosFijos();
-            return Task.CompletedTask;
+            await _activosFijosService.ImportarCancelacionesBajasActivosFijos();
         }
     }
 

@@ -18,12 +18,11 @@ namespace WorkerServiceZalleTia.Jobs
         }
 
         /// <summary>
-        /// The import runs synchronously. The returned task is already complete.
+        /// The import is awaited, so the returned task completes when it ends.
         /// </summary>
-        public Task Execute(IJobExecutionContext context)
+        public async Task Execute(IJobExecutionContext context)
         {
-            _activosFijosService.ImportarDepreciacionContable();
-            return Task.CompletedTask;
+            await _activosFijosService.ImportarDepreciacionContable();
         }
     }
 }

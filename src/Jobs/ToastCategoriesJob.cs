@@ -19,14 +19,11 @@ namespace WorkerServiceZalleTia.Jobs
 			_logger = logger;
 			_toastService = toastService;
 		}
-		public Task Execute(IJobExecutionContext context)
+		public async Task Execute(IJobExecutionContext context)
 		{
-			// Both log lines run on the calling thread around a call whose returned task is not
-			// awaited here.
 			_logger.LogInformation($"Iniciando de descarga de SalesCategories Toast...");
-			_toastService.DescargaCategories();
+			await _toastService.DescargaCategories();
 			_logger.LogInformation($"Finalizando descarga de SalesCategories Toast...");
-			return Task.CompletedTask;
 		}
 	}
 }

@@ -21,12 +21,11 @@ namespace WorkerServiceZalleTia.Jobs
 			_logger = logger;
 			_toastService = toastService;
 		}
-		public Task Execute(IJobExecutionContext context)
+		public async Task Execute(IJobExecutionContext context)
 		{
 			_logger.LogInformation($"Iniciando ToastJob...");
-			_toastService.DescargaMenus();
+			await _toastService.DescargaMenus();
 			_logger.LogInformation($"Finalizando ToastJob...");
-			return Task.CompletedTask;
 		}
 	}
 }

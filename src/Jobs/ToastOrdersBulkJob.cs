@@ -21,12 +21,11 @@ namespace WorkerServiceZalleTia.Jobs
 			_logger = logger;
 			_toastService = toastService;
 		}
-		public Task Execute(IJobExecutionContext context)
+		public async Task Execute(IJobExecutionContext context)
 		{
 			_logger.LogInformation($"Iniciando Toast OrderBulk...");
-			_toastService.OrderBulk();
+			await _toastService.OrderBulk();
 			_logger.LogInformation($"Finalizando Toast OrderBulk...");
-			return Task.CompletedTask;
 		}
 	}
 }

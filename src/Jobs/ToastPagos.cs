@@ -20,12 +20,11 @@ namespace WorkerServiceZalleTia.Jobs
 			_logger = logger;
 			_toastService = toastService;
 		}
-		public Task Execute(IJobExecutionContext context)
+		public async Task Execute(IJobExecutionContext context)
 		{
 			_logger.LogInformation($"Iniciando de Contabilización de pagos Toast...");
-			_toastService.ContabilizarPagos();
+			await _toastService.ContabilizarPagos();
 			_logger.LogInformation($"Finalizando Contabilización de pagos Toast...");
-			return Task.CompletedTask;
 		}
 	}
 }

@@ -29,16 +29,14 @@ namespace WorkerServiceZalleTia.Jobs
         }
         /// <summary>
         /// A new EnvioVeltavia is built on every run from the injected services, so no state
-        /// carries over between runs. Processing is synchronous, and the task returns complete.
+        /// carries over between runs. Processing is awaited, so the task completes when it ends.
         /// </summary>
-        public Task Execute(IJobExecutionContext context)
+        public async Task Execute(IJobExecutionContext context)
         {
             _logger.LogInformation("Iniciando VeltaviaJob");
            
             EnvioVeltavia envio = new EnvioVeltavia(_loggerEnvio, _parametrosService, _repositorioConsultasService);
-            envio.IniciarProcesamiento(_configManager);
-
-            return Task.CompletedTask;
+            await envio.IniciarProcesamiento(_configManager);
         }
     }
 }

@@ -115,7 +115,7 @@ namespace WorkerServiceZalleTia.Tests
             using var s = new StandIn();
 
             await s.RunJob("VeltaviaJob");
-            var requests = await s.Until(r => r.Count(x => x.Path == "/veltavia/api/layouts") == 6);
+            var requests = s.Requests;
             Assert.Equal(2, requests.Count(r => r.Path == "/suite/identity/connect/token"));
 
             foreach (var (dealer, clave) in new[] { ("DEALER01", "CLI001"), ("DEALER02", "CLI002") })
@@ -173,7 +173,7 @@ namespace WorkerServiceZalleTia.Tests
             using var s = new StandIn();
 
             await s.RunJob(job);
-            var requests = await s.Until(r => r.Count == 2);
+            var requests = s.Requests;
 
             Assert.Equal(new[] { "POST /master/connect/token", "POST " + endpoint }, requests.Select(r => r.Method + " " + r.Path));
             Assert.Contains("grant_type=client_credentials", requests[0].Body);
@@ -188,7 +188,7 @@ namespace WorkerServiceZalleTia.Tests
             using var s = new StandIn();
 
             await s.RunJob(job);
-            var requests = await s.Until(r => r.Count(x => x.Path == "/master/api/iDocCar/" + endpoint) == 2);
+            var requests = s.Requests;
 
             var dealer01 = requests.Take(6).ToList();
             Assert.Equal(new[]

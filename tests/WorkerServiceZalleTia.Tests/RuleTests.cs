@@ -86,8 +86,6 @@ namespace WorkerServiceZalleTia.Tests
             s.Answer("GET", "/master/api/iDocCar/" + list, empty);
 
             await s.RunJob(job);
-            await s.Until(r => r.Count(x => x.Path.EndsWith(list)) == 2);
-            await Task.Delay(300);
 
             Assert.DoesNotContain(s.Requests, r => r.Path.StartsWith("/suite/api") || r.Path.StartsWith("/master/api") && r.Method == "POST");
         }

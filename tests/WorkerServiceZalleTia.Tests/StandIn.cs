@@ -72,18 +72,6 @@ namespace WorkerServiceZalleTia.Tests
         public List<IRequestMessage> Requests =>
             Server.LogEntries.Select(e => e.RequestMessage).OrderBy(r => r.DateTime).ToList();
 
-        /// <summary>
-        /// Waits for the work that a job starts without awaiting it, until done holds (10 s at most).
-        /// </summary>
-        public async Task<List<IRequestMessage>> Until(Func<List<IRequestMessage>, bool> done)
-        {
-            for (int i = 0; i < 100 && !done(Requests); i++)
-            {
-                await Task.Delay(100);
-            }
-            return Requests;
-        }
-
         public static string Header(IRequestMessage request, string name) =>
             request.Headers.FirstOrDefault(h => string.Equals(h.Key, name, StringComparison.OrdinalIgnoreCase)).Value?.FirstOrDefault();
 

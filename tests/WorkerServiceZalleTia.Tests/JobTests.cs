@@ -182,7 +182,7 @@ namespace WorkerServiceZalleTia.Tests
 
         [Theory]
         [InlineData("ExtraerExpedientesActualizarJob", "UpdateDMS", "", "PED-004", "Expediente actualizado")]
-        [InlineData("AgregarUnidadExpedienteJob", "PurchaseDMS", "?dossierId=3001", "3VW1K1AJ5EM000001", "Unidad agregada")]
+        [InlineData("AgregarUnidadExpedienteJob", "PurchaseDMS", "?dossierId=3001", "\"RFC\":\"GOMA850315QX1\"", "Unidad agregada")]
         public async Task IDocCarDossierJob_SendsTheDossierToTheSuiteAndItsAnswerBack(string job, string endpoint, string query, string pending, string answer)
         {
             using var s = new StandIn();

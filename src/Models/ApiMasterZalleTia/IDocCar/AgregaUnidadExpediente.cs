@@ -64,11 +64,7 @@ namespace WorkerServiceZalleTia.Models.ApiMasterZalleTia.IDocCar
     public class Entity
     {
         public string? dniCif { get; set; }
-        /// <summary>
-        /// RFC has an internal setter. Newtonsoft.Json does not set non-public setters by default,
-        /// so deserialization leaves it unset.
-        /// </summary>
-        public string? RFC { get; internal set; }        
+        public string? RFC { get; set; }        
         public string? name { get; set; }
         public string? surname1 { get; set; }
         public string? surname2 { get; set; }

@@ -44,7 +44,7 @@ namespace WorkerServiceZalleTia.Services
 
             // The public callers check UrlBase before calling this, so an empty base URL from them
             // never reaches this point.
-            var clientAPI = new RestClient(_configuration["Servicios:ApiMaster:UrlBase"]);
+            using var clientAPI = new RestClient(_configuration["Servicios:ApiMaster:UrlBase"]);
             var requestToken = new RestRequest("connect/token", Method.Post);
             requestToken.AddHeader("content-type", "application/x-www-form-urlencoded");
             requestToken.AddParameter("application/x-www-form-urlencoded", $"grant_type={grantType}&scope={clientId}&client_id={clientName}&client_secret={clientSecret}", ParameterType.RequestBody);
@@ -99,7 +99,7 @@ namespace WorkerServiceZalleTia.Services
 
                 // MaxTimeout is in milliseconds: 18000000 ms is 5 hours. The call waits that long
                 // for the server-side process to answer before RestSharp gives up.
-                var clientAPI = new RestClient(new RestClientOptions(urlBase) { MaxTimeout = 18000000 });
+                using var clientAPI = new RestClient(new RestClientOptions(urlBase) { MaxTimeout = 18000000 });
                 // No body is sent; the endpoint path alone selects the operation.
                 var request = new RestRequest(endpoint, Method.Post)
                     .AddHeader("Authorization", $"Bearer {token}");
@@ -177,7 +177,7 @@ namespace WorkerServiceZalleTia.Services
                 var token = await GetToken();
 
                 // Same 5-hour limit (18000000 ms) as the export job.
-                var clientAPI = new RestClient(new RestClientOptions(urlBase) { MaxTimeout = 18000000 });
+                using var clientAPI = new RestClient(new RestClientOptions(urlBase) { MaxTimeout = 18000000 });
                 var request = new RestRequest(endpoint, Method.Post)
                     .AddHeader("Authorization", $"Bearer {token}");
                 var response = await clientAPI.ExecuteAsync(request);
@@ -243,7 +243,7 @@ namespace WorkerServiceZalleTia.Services
                 var token = await GetToken();
 
                 // Same 5-hour limit (18000000 ms) as the export job.
-                var clientAPI = new RestClient(new RestClientOptions(urlBase) { MaxTimeout = 18000000 });
+                using var clientAPI = new RestClient(new RestClientOptions(urlBase) { MaxTimeout = 18000000 });
                 var request = new RestRequest(endpoint, Method.Post)
                     .AddHeader("Authorization", $"Bearer {token}");
                 var response = await clientAPI.ExecuteAsync(request);
@@ -309,7 +309,7 @@ namespace WorkerServiceZalleTia.Services
                 var token = await GetToken();
 
                 // Same 5-hour limit (18000000 ms) as the export job.
-                var clientAPI = new RestClient(new RestClientOptions(urlBase) { MaxTimeout = 18000000 });
+                using var clientAPI = new RestClient(new RestClientOptions(urlBase) { MaxTimeout = 18000000 });
                 var request = new RestRequest(endpoint, Method.Post)
                     .AddHeader("Authorization", $"Bearer {token}");
                 var response = await clientAPI.ExecuteAsync(request);

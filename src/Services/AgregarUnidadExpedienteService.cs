@@ -59,7 +59,7 @@ namespace WorkerServiceZalleTia.Services
                         _configuration["iDocCarAPI:ServiceApiMaster:clientId"],
                         _configuration["iDocCarAPI:ServiceApiMaster:clientSecret"]).Result;
 
-                    var client = new RestClient(url);
+                    using var client = new RestClient(url);
                     var request = new RestRequest(endpoint, Method.Get);
                     request.AddHeader("Content-Type", "application/json");
                     request.AddHeader("Authorization", "Bearer " + token);
@@ -117,7 +117,7 @@ namespace WorkerServiceZalleTia.Services
                     _configuration["iDocCarAPI:ZalleTiaSuite:clientId"],
                     _configuration["iDocCarAPI:ZalleTiaSuite:clientSecret"]).Result;
 
-                var client = new RestClient(url);
+                using var client = new RestClient(url);
                 // dossierId goes in the query string and is also part of the serialized body.
                 var request = new RestRequest(endpoint + $"?dossierId={content.dossierId}", Method.Post);
                 request.AddHeader("Content-Type", "application/json");
@@ -169,7 +169,7 @@ namespace WorkerServiceZalleTia.Services
                     _configuration["iDocCarAPI:ServiceApiMaster:clientId"],
                     _configuration["iDocCarAPI:ServiceApiMaster:clientSecret"]).Result;
 
-                var client = new RestClient(url);
+                using var client = new RestClient(url);
                 // The ZalleTiaSuite response is forwarded as a pre-serialized string, together with
                 // the same idDistribuidor header used for the fetch.
                 var request = new RestRequest(endpoint, Method.Post)

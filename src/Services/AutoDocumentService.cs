@@ -50,7 +50,7 @@ namespace WorkerServiceZalleTia.Services
 
                     var urlBase = _configuration["iDocCarAPI:ServiceApiMaster:UrlBase"];
                     var endpoint = _configuration["iDocCarAPI:ServiceApiMaster:EndPoints:GetUploadCharge"];
-                    var client = new RestClient(urlBase);
+                    using var client = new RestClient(urlBase);
                     var request = new RestRequest(endpoint, Method.Get);
                     request.AddHeader("Content-Type", "application/json");
                     // The master API picks the dealer by Name, while ZalleTiaSuite below gets ClientId
@@ -117,7 +117,7 @@ namespace WorkerServiceZalleTia.Services
 
                 var urlBase = _configuration["iDocCarAPI:ServiceApiMaster:UrlBase"];
                 var endpoint = _configuration["iDocCarAPI:ServiceApiMaster:EndPoints:UploadCharge"];
-                var client = new RestClient(urlBase);
+                using var client = new RestClient(urlBase);
                 var request = new RestRequest(endpoint, Method.Post);
                 request.AddHeader("Content-Type", "application/json");
                 request.AddHeader("IdDealer", dealer);
@@ -154,7 +154,7 @@ namespace WorkerServiceZalleTia.Services
 
                 var urlBase = _configuration["iDocCarAPI:ZalleTiaSuite:UrlBase"];
                 var endpoint = _configuration["iDocCarAPI:ZalleTiaSuite:EndPoints:UploadCharge"];
-                var client = new RestClient(urlBase);
+                using var client = new RestClient(urlBase);
                 var request = new RestRequest(endpoint, Method.Post);
                 request.AddHeader("Content-Type", "application/json");
                 request.AddHeader("OrganizedUnitCode", organizedUnitCode);

@@ -25,7 +25,7 @@ namespace WorkerServiceZalleTia.Services
             var client_id = "YOUR_CLIENT_ID";
             var client_secret = "YOUR_CLIENT_SECRET";
 
-            var client = new RestClient(_configuration["Servicios:ApiMaster:UrlBase"]);
+            using var client = new RestClient(_configuration["Servicios:ApiMaster:UrlBase"]);
 
             var request = new RestRequest("connect/token", Method.Post)
                 .AddHeader("content-type", "application/x-www-form-urlencoded")
@@ -80,7 +80,7 @@ namespace WorkerServiceZalleTia.Services
                     MaxTimeout = 18000000
                 };
 
-                var client = new RestClient(clientOptions);
+                using var client = new RestClient(clientOptions);
 
                 var request = new RestRequest(endpoint, Method.Post)
                     .AddHeader("Authorization", $"Bearer {token}")

@@ -49,7 +49,7 @@ namespace WorkerServiceZalleTia.Services
 
                     var urlBase = _configuration["iDocCarAPI:ServiceApiMaster:UrlBase"];
                     var endpoint = _configuration["iDocCarAPI:ServiceApiMaster:EndPoints:GetCredit"];
-                    var client = new RestClient(urlBase);
+                    using var client = new RestClient(urlBase);
                     var request = new RestRequest(endpoint, Method.Get);
                     request.AddHeader("Content-Type", "application/json");
                     request.AddHeader("IdDealer", cliente.Name);
@@ -117,7 +117,7 @@ namespace WorkerServiceZalleTia.Services
 
                 var urlBase = _configuration["iDocCarAPI:ServiceApiMaster:UrlBase"];
                 var endpoint = _configuration["iDocCarAPI:ServiceApiMaster:EndPoints:Credit"];
-                var client = new RestClient(urlBase);
+                using var client = new RestClient(urlBase);
                 var request = new RestRequest(endpoint, Method.Post);
                 request.AddHeader("Content-Type", "application/json");
                 request.AddHeader("IdDealer", dealer);
@@ -154,7 +154,7 @@ namespace WorkerServiceZalleTia.Services
 
                 var urlBase = _configuration["iDocCarAPI:ZalleTiaSuite:UrlBase"];
                 var endpoint = _configuration["iDocCarAPI:ZalleTiaSuite:EndPoints:Credit"];
-                var client = new RestClient(urlBase);
+                using var client = new RestClient(urlBase);
                 // chargeId is appended without URL encoding, so characters such as '&' or '#' in
                 // it would alter the query.
                 var request = new RestRequest(endpoint + "?chargeId=" + chargeId, Method.Post);

@@ -49,7 +49,7 @@ namespace WorkerServiceZalleTia.Services
 
                     var urlBase = _configuration["iDocCarAPI:ServiceApiMaster:UrlBase"];
                     var endpoint = _configuration["iDocCarAPI:ServiceApiMaster:EndPoints:GetAutoCancel"];
-                    var client = new RestClient(urlBase);
+                    using var client = new RestClient(urlBase);
                     var request = new RestRequest(endpoint, Method.Get);
                     request.AddHeader("Content-Type", "application/json");
                     // The master API is keyed by the dealer's Name, and ZalleTiaSuite by ClientId.
@@ -111,7 +111,7 @@ namespace WorkerServiceZalleTia.Services
 
                 var urlBase = _configuration["iDocCarAPI:ServiceApiMaster:UrlBase"];
                 var endpoint = _configuration["iDocCarAPI:ServiceApiMaster:EndPoints:AutoCancel"];
-                var client = new RestClient(urlBase);
+                using var client = new RestClient(urlBase);
                 var request = new RestRequest(endpoint, Method.Post);
                 request.AddHeader("Content-Type", "application/json");
                 request.AddHeader("IdDealer", dealer);
@@ -148,7 +148,7 @@ namespace WorkerServiceZalleTia.Services
 
                 var urlBase = _configuration["iDocCarAPI:ZalleTiaSuite:UrlBase"];
                 var endpoint = _configuration["iDocCarAPI:ZalleTiaSuite:EndPoints:AutoCancel"];
-                var client = new RestClient(urlBase);
+                using var client = new RestClient(urlBase);
                 var request = new RestRequest(endpoint, Method.Post);
                 request.AddHeader("Content-Type", "application/json");
                 request.AddHeader("OrganizedUnitCode", organizedUnitCode);

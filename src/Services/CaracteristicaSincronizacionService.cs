@@ -63,7 +63,7 @@ namespace WorkerServiceZalleTia.Services
         {
             try
             {
-                var client = new RestSharp.RestClient(_configuration["Servicios:ApiMaster:UrlBase"]);
+                using var client = new RestSharp.RestClient(_configuration["Servicios:ApiMaster:UrlBase"]);
 
                 var request = new RestSharp.RestRequest(_configuration["Servicios:ApiMaster:GetSincronizacionCaracteristica"], Method.Get);
 
@@ -103,7 +103,7 @@ namespace WorkerServiceZalleTia.Services
 
             try
             {
-                var client = new RestSharp.RestClient(_configuration["Servicios:ECommerceAPI:UrlBase"]);
+                using var client = new RestSharp.RestClient(_configuration["Servicios:ECommerceAPI:UrlBase"]);
 
                 var request = new RestSharp.RestRequest(_configuration["Servicios:ECommerceAPI:SincronizaCaracteristica"], Method.Post);
 
@@ -139,7 +139,7 @@ namespace WorkerServiceZalleTia.Services
         {
             try
             {
-                var client = new RestSharp.RestClient(_configuration["Servicios:ApiMaster:UrlBase"]);
+                using var client = new RestSharp.RestClient(_configuration["Servicios:ApiMaster:UrlBase"]);
 
                 var request = new RestSharp.RestRequest(_configuration["Servicios:ApiMaster:ConfirmaSincronizacionCaracteristica"], Method.Post);
 

@@ -58,7 +58,7 @@ namespace WorkerServiceZalleTia.Services
                     string urlBase = _configuration["iDocCarAPI:ServiceApiMaster:UrlBase"];
                     string endpoint = _configuration["iDocCarAPI:ServiceApiMaster:EndPoints:GetUploadExternalFile"];
 
-                    var restClient = new RestClient(urlBase);
+                    using var restClient = new RestClient(urlBase);
 
                     var request = new RestRequest(endpoint, Method.Get);
 
@@ -130,7 +130,7 @@ namespace WorkerServiceZalleTia.Services
                 string urlBase = _configuration["iDocCarAPI:ServiceApiMaster:UrlBase"];
                 string endpoint = _configuration["iDocCarAPI:ServiceApiMaster:EndPoints:UploadExternalFile"];
 
-                var client = new RestClient(urlBase);
+                using var client = new RestClient(urlBase);
 
                 var request = new RestRequest(endpoint, Method.Post);
 
@@ -171,7 +171,7 @@ namespace WorkerServiceZalleTia.Services
                 string urlBase = _configuration["iDocCarAPI:ZalleTiaSuite:UrlBase"];
                 string endpoint = _configuration["iDocCarAPI:ZalleTiaSuite:EndPoints:UploadExternalFile"];
 
-                var client = new RestClient(urlBase);
+                using var client = new RestClient(urlBase);
 
                 var request = new RestRequest(endpoint, Method.Post);
 

@@ -47,7 +47,7 @@ namespace WorkerServiceZalleTia.Services
             // This reads the base URL again instead of taking it from the caller. The callers'
             // empty check does run first, but both reads must keep using the same configuration
             // key.
-            RestClient clientApi = new RestClient(_configuration["Servicios:ApiMaster:UrlBase"]);
+            using RestClient clientApi = new RestClient(_configuration["Servicios:ApiMaster:UrlBase"]);
             RestRequest requestToken = new RestRequest("connect/token", Method.Post);
             requestToken.AddHeader("content-type", "application/x-www-form-urlencoded");
             // The credentials travel as a form-encoded body, which is why the content type above
@@ -121,7 +121,7 @@ namespace WorkerServiceZalleTia.Services
                     MaxTimeout = 18000000,
                 };
 
-                RestClient client = new RestClient(options);
+                using RestClient client = new RestClient(options);
                 // The POST carries no body. It only triggers the extraction, and the data API
                 // decides what to pull.
                 RestRequest request = new RestRequest(endpoint, Method.Post);
@@ -210,7 +210,7 @@ namespace WorkerServiceZalleTia.Services
                     MaxTimeout = 18000000,
                 };
 
-                RestClient client = new RestClient(options);
+                using RestClient client = new RestClient(options);
                 RestRequest request = new RestRequest(endpoint, Method.Post);
                 request.AddHeader("Authorization", $"Bearer {token}");
                 RestResponse responseEndpoint = await client.ExecuteAsync(request);
@@ -288,7 +288,7 @@ namespace WorkerServiceZalleTia.Services
                     MaxTimeout = 18000000,
                 };
 
-                RestClient client = new RestClient(options);
+                using RestClient client = new RestClient(options);
                 RestRequest request = new RestRequest(endpoint, Method.Post);
                 request.AddHeader("Authorization", $"Bearer {token}");
                 RestResponse responseEndpoint = await client.ExecuteAsync(request);
@@ -363,7 +363,7 @@ namespace WorkerServiceZalleTia.Services
                     MaxTimeout = 18000000,
                 };
 
-                RestClient client = new RestClient(options);
+                using RestClient client = new RestClient(options);
                 RestRequest request = new RestRequest(endpoint, Method.Post);
                 request.AddHeader("Authorization", $"Bearer {token}");
                 RestResponse responseEndpoint = await client.ExecuteAsync(request);
@@ -437,7 +437,7 @@ namespace WorkerServiceZalleTia.Services
                     MaxTimeout = 18000000,
                 };
 
-                RestClient client = new RestClient(options);
+                using RestClient client = new RestClient(options);
                 RestRequest request = new RestRequest(endpoint, Method.Post);
                 request.AddHeader("Authorization", $"Bearer {token}");
                 RestResponse responseEndpoint = await client.ExecuteAsync(request);
@@ -512,7 +512,7 @@ namespace WorkerServiceZalleTia.Services
                     MaxTimeout = 18000000,
                 };
 
-                RestClient client = new RestClient(options);
+                using RestClient client = new RestClient(options);
                 RestRequest request = new RestRequest(endpoint, Method.Post);
                 request.AddHeader("Authorization", $"Bearer {token}");
                 RestResponse responseEndpoint = await client.ExecuteAsync(request);
@@ -586,7 +586,7 @@ namespace WorkerServiceZalleTia.Services
                     MaxTimeout = 18000000,
                 };
 
-                RestClient client = new RestClient(options);
+                using RestClient client = new RestClient(options);
                 RestRequest request = new RestRequest(endpoint, Method.Post);
                 request.AddHeader("Authorization", $"Bearer {token}");
                 RestResponse responseEndpoint = await client.ExecuteAsync(request);
@@ -660,7 +660,7 @@ namespace WorkerServiceZalleTia.Services
                     MaxTimeout = 18000000,
                 };
 
-                RestClient client = new RestClient(options);
+                using RestClient client = new RestClient(options);
                 RestRequest request = new RestRequest(endpoint, Method.Post);
                 request.AddHeader("Authorization", $"Bearer {token}");
                 RestResponse responseEndpoint = await client.ExecuteAsync(request);
@@ -734,7 +734,7 @@ namespace WorkerServiceZalleTia.Services
                     MaxTimeout = 18000000,
                 };
 
-                RestClient client = new RestClient(options);
+                using RestClient client = new RestClient(options);
                 RestRequest request = new RestRequest(endpoint, Method.Post);
                 request.AddHeader("Authorization", $"Bearer {token}");
                 RestResponse responseEndpoint = await client.ExecuteAsync(request);

@@ -51,7 +51,7 @@ namespace WorkerServiceZalleTia.Services
 					// A new token is requested for every dealer; Token.Result blocks until it
 					// arrives, and a failed token request surfaces here as an exception.
 					var Token = _token.GetTokenServiceApiMaster(url, grant_type, scope, client_id, client_secret);
-					var client = new RestClient(url);
+					using var client = new RestClient(url);
 					var request = new RestRequest(endpoint, Method.Get)
 						.AddHeader("Authorization", "Bearer " + Token.Result)
 						.AddHeader("idDistribuidor", cliente.Name);
@@ -108,7 +108,7 @@ namespace WorkerServiceZalleTia.Services
 				var client_secret = _configuration["iDocCarAPI:ZalleTiaSuite:clientSecret"];
 				var Token = _token.GetTokenZalleTiaSuite(url, grant_type, scope, client_id,
 					client_secret);
-				var client = new RestClient(url);
+				using var client = new RestClient(url);
 				var request = new RestRequest(endpoint, Method.Post);
 				request.AddHeader("Content-Type", "application/json");
 				request.AddHeader("Authorization", "Bearer " + Token.Result);
@@ -168,7 +168,7 @@ namespace WorkerServiceZalleTia.Services
 				var client_secret = _configuration["iDocCarAPI:ServiceApiMaster:clientSecret"];
 				var Token = _token.GetTokenServiceApiMaster(url, grant_type, scope, client_id,
 					client_secret);
-				var client = new RestClient(url);
+				using var client = new RestClient(url);
 				var request2 = new RestRequest(endpoint, Method.Post)
 					.AddHeader("Authorization", "Bearer " + Token.Result)
 					.AddHeader("idDistribuidor", dealer)

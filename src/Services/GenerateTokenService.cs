@@ -25,7 +25,7 @@ namespace WorkerServiceZalleTia.Services
 		public async Task<string> GetTokenServiceApiMaster(string url, string grant_type, string scope, string client_id,
 			string client_secret)
 		{
-			var client = new RestClient(url);
+			using var client = new RestClient(url);
 			var request = new RestRequest("connect/token", Method.Post)
 				.AddHeader("content-type", "application/x-www-form-urlencoded")
 				.AddParameter("application/x-www-form-urlencoded",
@@ -51,7 +51,7 @@ namespace WorkerServiceZalleTia.Services
 		public async Task<string> GetTokenZalleTiaSuite(string url, string grant_type, string scope, string client_id,
 			string client_secret)
 		{
-			var client = new RestClient(url);
+			using var client = new RestClient(url);
 			var request = new RestRequest("identity/connect/token");
 			request.Method = Method.Post;
 

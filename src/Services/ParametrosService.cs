@@ -30,7 +30,7 @@ namespace WorkerServiceZalleTia.Services
 			{
 				HttpClientHandler handlder = new HttpClientHandler();
 
-				HttpClient client = new HttpClient(handlder);
+				using HttpClient client = new HttpClient(handlder);
 				client.BaseAddress = new Uri(configManager.KeysSettings.ServiceApiUrl);
 
 				// disposeHttpClient is false, so RestClient leaves the HttpClient undisposed when it

@@ -67,7 +67,7 @@ namespace WorkerServiceZalleTia.Services
             List<PersonaImportadorDto> result = new List<PersonaImportadorDto>();
             try
             {
-                var client = new RestClient(_configuration["Servicios:ApiMaster:UrlBase"]);
+                using var client = new RestClient(_configuration["Servicios:ApiMaster:UrlBase"]);
                 var request = new RestRequest(_configuration["Servicios:ApiMaster:GetPersonaAlta"], Method.Get);
                 request.AddHeader("Content-Type", "application/json");
                 request.AddHeader("IdDealer", _configuration["Servicios:ApiMaster:IdDealer"]);
@@ -115,7 +115,7 @@ namespace WorkerServiceZalleTia.Services
             List<PersonaImportadorDto> result = new List<PersonaImportadorDto>();
             try
             {
-                var client = new RestClient(_configuration["Servicios:ApiMaster:UrlBase"]);
+                using var client = new RestClient(_configuration["Servicios:ApiMaster:UrlBase"]);
                 var request = new RestRequest(_configuration["Servicios:ApiMaster:GetPersonaModifica"], Method.Get);
                 request.AddHeader("Content-Type", "application/json");
                 request.AddHeader("IdDealer", _configuration["Servicios:ApiMaster:IdDealer"]);
@@ -165,7 +165,7 @@ namespace WorkerServiceZalleTia.Services
             List<BuscarEquivalencia> result = new List<BuscarEquivalencia>();
             try
             {
-                var client = new RestClient(_configuration["Servicios:ApiMaster:UrlBase"]);
+                using var client = new RestClient(_configuration["Servicios:ApiMaster:UrlBase"]);
                 var request = new RestRequest(_configuration["Servicios:ApiMaster:GetPendienteEquivalencia"], Method.Get);
                 request.AddHeader("Content-Type", "application/json");
                 request.AddHeader("IdDealer", _configuration["Servicios:ApiMaster:IdDealer"]);
@@ -211,7 +211,7 @@ namespace WorkerServiceZalleTia.Services
             List<PersonaImportadorEliminar> result = new List<PersonaImportadorEliminar>();
             try
             {
-                var client = new RestClient(_configuration["Servicios:ApiMaster:UrlBase"]);
+                using var client = new RestClient(_configuration["Servicios:ApiMaster:UrlBase"]);
                 var request = new RestRequest(_configuration["Servicios:ApiMaster:GetBajaPersona"], Method.Get);
                 request.AddHeader("Content-Type", "application/json");
                 request.AddHeader("IdDealer", _configuration["Servicios:ApiMaster:IdDealer"]);
@@ -263,7 +263,7 @@ namespace WorkerServiceZalleTia.Services
         {
             try
             {
-                var client = new RestClient(_configuration["Servicios:ApiMaster:UrlBase"]);
+                using var client = new RestClient(_configuration["Servicios:ApiMaster:UrlBase"]);
                 var request = new RestRequest(_configuration["Servicios:ApiMaster:PostEquivalencia"], Method.Post);
                 request.AddHeader("IdDealer", _configuration["Servicios:ApiMaster:IdDealer"]);
                 request.AddHeader("Content-Type", "application/json");
@@ -304,7 +304,7 @@ namespace WorkerServiceZalleTia.Services
         {
             try
             {
-                var client = new RestClient(_configuration["Servicios:ApiMaster:UrlBase"]);
+                using var client = new RestClient(_configuration["Servicios:ApiMaster:UrlBase"]);
                 var request = new RestRequest(_configuration["Servicios:ApiMaster:PostSincronizaPersona"], Method.Post);
                 request.AddHeader("IdDealer", _configuration["Servicios:ApiMaster:IdDealer"]);
                 request.AddHeader("Content-Type", "application/json");
@@ -336,7 +336,7 @@ namespace WorkerServiceZalleTia.Services
         {
             try
             {
-                var client = new RestClient(_configuration["Servicios:ZalleTiaSuite:UrlBase"]);
+                using var client = new RestClient(_configuration["Servicios:ZalleTiaSuite:UrlBase"]);
                 var request = new RestRequest(_configuration["Servicios:ZalleTiaSuite:PostAltaPersona"], Method.Post);
                 request.AddHeader("Content-Type", "application/json");
                 request.AddJsonBody(content, "application/json");
@@ -361,7 +361,7 @@ namespace WorkerServiceZalleTia.Services
         {
             try
             {
-                var client = new RestClient(_configuration["Servicios:ZalleTiaSuite:UrlBase"]);
+                using var client = new RestClient(_configuration["Servicios:ZalleTiaSuite:UrlBase"]);
                 var request = new RestRequest(_configuration["Servicios:ZalleTiaSuite:PostModificaPersona"], Method.Post);
                 request.AddHeader("Content-Type", "application/json");
                 request.AddJsonBody(content, "application/json");
@@ -386,7 +386,7 @@ namespace WorkerServiceZalleTia.Services
         {
             try
             {
-                var client = new RestClient(_configuration["Servicios:ZalleTiaSuite:UrlBase"]);
+                using var client = new RestClient(_configuration["Servicios:ZalleTiaSuite:UrlBase"]);
                 var request = new RestRequest(_configuration["Servicios:ZalleTiaSuite:PostBajaPersona"], Method.Post);
                 request.AddHeader("Content-Type", "application/json");
                 request.AddJsonBody(content, "application/json");
@@ -415,7 +415,7 @@ namespace WorkerServiceZalleTia.Services
         {
             try
             {
-                var client = new RestClient(_configuration["Servicios:ZalleTiaSuite:UrlBase"]);
+                using var client = new RestClient(_configuration["Servicios:ZalleTiaSuite:UrlBase"]);
                 var request = new RestRequest(_configuration["Servicios:ZalleTiaSuite:GetEquivalencia"], Method.Get);
                 request.AddHeader("Content-Type", "application/json");
                 request.AddJsonBody(content, "application/json");

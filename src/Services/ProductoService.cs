@@ -68,7 +68,7 @@ namespace WorkerServiceZalleTia.Services
         {
             try
             {
-                var client = new RestClient(_configuration["Servicios:ApiMaster:UrlBase"]);
+                using var client = new RestClient(_configuration["Servicios:ApiMaster:UrlBase"]);
                 var request = new RestRequest(_configuration["Servicios:ApiMaster:GetCargaInicialProducto"], Method.Get);
                 request.AddHeader("IdDealer", _configuration["Servicios:ApiMaster:IdDealer"]);
                 request.AddQueryParameter("pagina", pagina);
@@ -103,7 +103,7 @@ namespace WorkerServiceZalleTia.Services
         {
             try
             {
-                var client = new RestClient(_configuration["Servicios:ECommerceAPI:UrlBase"]);
+                using var client = new RestClient(_configuration["Servicios:ECommerceAPI:UrlBase"]);
                 var request = new RestRequest(_configuration["Servicios:ECommerceAPI:CargaInicialProductoUrl"], Method.Post);
                 request.Method = Method.Post;
                 request.AddHeader("Content-Type", "application/json");

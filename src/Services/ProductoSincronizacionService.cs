@@ -51,7 +51,7 @@ namespace WorkerServiceZalleTia.Services
         {
             try
             {
-                RestClient client = new RestClient(_configuration["Servicios:ApiMaster:UrlBase"]);
+                using RestClient client = new RestClient(_configuration["Servicios:ApiMaster:UrlBase"]);
                 RestRequest request = new RestRequest(_configuration["Servicios:ApiMaster:GetSincronizacionProducto"], Method.Get);
                 request.AddHeader("IdDealer", _configuration["Servicios:ApiMaster:IdDealer"]);
 
@@ -89,7 +89,7 @@ namespace WorkerServiceZalleTia.Services
             try
             {
 
-                RestClient client = new RestClient(_configuration["Servicios:ECommerceAPI:UrlBase"]);
+                using RestClient client = new RestClient(_configuration["Servicios:ECommerceAPI:UrlBase"]);
                 RestRequest request = new RestRequest(_configuration["Servicios:ECommerceAPI:SincronizaProductos"], Method.Post);
                 request.AddHeader("Content-Type", "application/json");
                 request.AddJsonBody(productos, "application/json");
@@ -124,7 +124,7 @@ namespace WorkerServiceZalleTia.Services
         {
             try
             {
-                RestClient client = new RestClient(_configuration["Servicios:ApiMaster:UrlBase"]);
+                using RestClient client = new RestClient(_configuration["Servicios:ApiMaster:UrlBase"]);
                 RestRequest request = new RestRequest(_configuration["Servicios:ApiMaster:ConfimarSincronizacion"], Method.Post);
                 request.AddHeader("Content-Type", "application/json");
                 request.AddHeader("IdDealer", _configuration["Servicios:ApiMaster:IdDealer"]);

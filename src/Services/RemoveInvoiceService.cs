@@ -53,7 +53,7 @@ namespace WorkerServiceZalleTia.Services
                     var url = _configuration["iDocCarAPI:ServiceApiMaster:UrlBase"];
                     var endPoint = _configuration["iDocCarAPI:ServiceApiMaster:EndPoints:GetRemoveInvoiced"];
 
-                    RestClient client = new RestClient(url);
+                    using RestClient client = new RestClient(url);
                     RestRequest request = new RestRequest(endPoint, Method.Get);
                     request.AddHeader("Content-Type", "application/json");
                     // The master receives the client's Name as IdDealer, both here and when
@@ -115,7 +115,7 @@ namespace WorkerServiceZalleTia.Services
                 _logger.LogInformation("CF: sincronización de facturas canceladas en Business Pro.");
                 var url = _configuration["iDocCarAPI:ServiceApiMaster:UrlBase"];
                 var endPoint = _configuration["iDocCarAPI:ServiceApiMaster:EndPoints:RemoveInvoiced"];
-                RestClient client = new RestClient(url);
+                using RestClient client = new RestClient(url);
                 RestRequest request = new RestRequest(endPoint, Method.Post);
                 request.AddHeader("Content-Type", "application/json");
                 request.AddHeader("IdDealer", dealer);
@@ -153,7 +153,7 @@ namespace WorkerServiceZalleTia.Services
                 var url = _configuration["iDocCarAPI:ZalleTiaSuite:UrlBase"];
                 var endPoint = _configuration["iDocCarAPI:ZalleTiaSuite:EndPoints:RemoveInvoiced"];
 
-                RestClient client = new RestClient(url);
+                using RestClient client = new RestClient(url);
                 RestRequest request = new RestRequest(endPoint, Method.Post);
                 request.AddHeader("Content-Type", "application/json");
                 request.AddHeader("OrganizedUnitCode", organizedUnitCode);

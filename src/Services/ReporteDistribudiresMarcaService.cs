@@ -38,7 +38,7 @@ namespace WorkerServiceZalleTia.Services
             var clientId = "<client-id>";
             var clientSecret = "<client-secret>";
 
-            RestClient client = new RestClient(_configuration["Servicios:ApiMaster:UrlBase"]);
+            using RestClient client = new RestClient(_configuration["Servicios:ApiMaster:UrlBase"]);
             RestRequest request = new RestRequest("connect/token", Method.Post);
             request.AddHeader("content-type", "application/x-www-form-urlencoded");
             // The form body is concatenated without URL-encoding, so none of the four values may
@@ -91,7 +91,7 @@ namespace WorkerServiceZalleTia.Services
                     MaxTimeout = 18000000
                 };
 
-                var client = new RestClient(options);
+                using var client = new RestClient(options);
                 var request = new RestRequest(endpoint, Method.Post).AddHeader("Authorization", "Bearer " + token);
 
                 var response = await client.ExecuteAsync(request);

@@ -38,7 +38,7 @@ namespace WorkerServiceZalleTia.Services
             var suite = configManager.ZalletiaSuiteSettings;
             string token = await _generateTokenService.GetTokenZalleTiaSuite(suite.ZalletiaSuiteUrl, "client_credentials", "zalletia_api", suite.clienteId, suite.clienteSecret);
 
-            var client = new RestClient(suite.ZalletiaSuiteUrl);
+            using var client = new RestClient(suite.ZalletiaSuiteUrl);
             var request = new RestRequest(suite.ApiRepoConsultas, Method.Post);
             request.AddHeader("Authorization", "Bearer " + token);
             string requestJson = JsonConvert.SerializeObject(new { claveCliente, IdDealer, veltaviaApikey, veltaviaApiSecret, layouts = lstLayouts });
@@ -111,7 +111,7 @@ namespace WorkerServiceZalleTia.Services
         {
             try
             {
-                var client = new RestClient(configManager.KeysSettings.ServiceApiUrl);
+                using var client = new RestClient(configManager.KeysSettings.ServiceApiUrl);
                 var request = new RestRequest(configManager.KeysSettings.UrlProcesadorConsultas, Method.Post);
                 request.AddHeader("IdDealer", IdDealer);
                 request.AddQueryParameter("pagina", pagina);
@@ -148,7 +148,7 @@ namespace WorkerServiceZalleTia.Services
         /// </summary>
         private async Task<bool> EnviarVeltavia(ConfigManager configManager, string IdDealer, ConsultasLayoutsModel consulta, VeltaviaLayout layout)
         {
-            var client = new RestClient(configManager.KeysSettings.UrlVeltavia);
+            using var client = new RestClient(configManager.KeysSettings.UrlVeltavia);
             var request = new RestRequest("", Method.Post);
             request.AddHeader("IdDealer", IdDealer);
             string json = JsonConvert.SerializeObject(layout);

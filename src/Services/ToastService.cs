@@ -38,7 +38,7 @@ namespace WorkerServiceZalleTia.Services
             string clientId = "YOUR_CLIENT_ID";
             string clientSecret = "YOUR_CLIENT_SECRET";
 
-            var client = new RestClient(_configuration["Servicios:ApiMaster:UrlBase"]);
+            using var client = new RestClient(_configuration["Servicios:ApiMaster:UrlBase"]);
             var request = new RestRequest("connect/token", Method.Post);
             request.AddHeader("content-type", "application/x-www-form-urlencoded");
             // The form body is one raw string, so the values are not URL-encoded. A value
@@ -92,7 +92,7 @@ namespace WorkerServiceZalleTia.Services
                 {
                     MaxTimeout = 18_000_000
                 };
-                var clientApi = new RestClient(optionsApi);
+                using var clientApi = new RestClient(optionsApi);
                 var request = new RestRequest(endpoint, Method.Post)
                     .AddHeader("Authorization", $"Bearer {token}");
                 RestResponse responseEstatus = await clientApi.ExecuteAsync(request);
@@ -158,7 +158,7 @@ namespace WorkerServiceZalleTia.Services
                 {
                     MaxTimeout = 18_000_000
                 };
-                var clientApi = new RestClient(optionsApi);
+                using var clientApi = new RestClient(optionsApi);
                 var request = new RestRequest(endpoint, Method.Post)
                     .AddHeader("Authorization", $"Bearer {token}");
                 RestResponse responseEstatus = await clientApi.ExecuteAsync(request);
@@ -217,7 +217,7 @@ namespace WorkerServiceZalleTia.Services
                 {
                     MaxTimeout = 18_000_000
                 };
-                var clientApi = new RestClient(optionsApi);
+                using var clientApi = new RestClient(optionsApi);
                 var request = new RestRequest(endpoint, Method.Post)
                     .AddHeader("Authorization", $"Bearer {token}");
                 RestResponse responseEstatus = await clientApi.ExecuteAsync(request);
@@ -276,7 +276,7 @@ namespace WorkerServiceZalleTia.Services
                 {
                     MaxTimeout = 18_000_000
                 };
-                var clientApi = new RestClient(optionsApi);
+                using var clientApi = new RestClient(optionsApi);
                 var request = new RestRequest(endpoint, Method.Post)
                     .AddHeader("Authorization", $"Bearer {token}");
                 RestResponse responseEstatus = await clientApi.ExecuteAsync(request);

@@ -54,7 +54,7 @@ namespace WorkerServiceZalleTia.Services
         {
             try
             {
-                var maestroAPIClient = new RestClient(_configuration["Servicios:ApiMaster:UrlBase"]);
+                using var maestroAPIClient = new RestClient(_configuration["Servicios:ApiMaster:UrlBase"]);
                 var productosGetUM = new RestRequest(_configuration["Servicios:ApiMaster:GetSincronizacionUnidadMedida"], Method.Get);
                 // The IdDealer header chooses which dealer's units the master API returns.
                 productosGetUM.AddHeader("IdDealer", _configuration["Servicios:ApiMaster:IdDealer"]);
@@ -88,7 +88,7 @@ namespace WorkerServiceZalleTia.Services
 
             try
             {
-                var ecommClient = new RestClient(_configuration["Servicios:ECommerceAPI:UrlBase"]);
+                using var ecommClient = new RestClient(_configuration["Servicios:ECommerceAPI:UrlBase"]);
                 var editGrupos = new RestRequest(_configuration["Servicios:ECommerceAPI:SincronizaUnidadesMedida"], Method.Post);
                 editGrupos.AddHeader("Content-Type", "application/json");
                 editGrupos.AddJsonBody(productos, "application/json");
@@ -119,7 +119,7 @@ namespace WorkerServiceZalleTia.Services
 
             try
             {
-                var maestroAPIClient = new RestClient(_configuration["Servicios:ApiMaster:UrlBase"]);
+                using var maestroAPIClient = new RestClient(_configuration["Servicios:ApiMaster:UrlBase"]);
                 var productosPostCS = new RestRequest(_configuration["Servicios:ApiMaster:ConfirmaSincronizacionUnidadMedida"], Method.Post);
                 productosPostCS.AddHeader("Content-Type", "application/json");
                 productosPostCS.AddHeader("IdDealer", _configuration["Servicios:ApiMaster:IdDealer"]);

@@ -54,9 +54,9 @@ namespace WorkerServiceZalleTia.Jobs.ProcesadorSolicitudes
             {
                 return sslPolicyErrors == System.Net.Security.SslPolicyErrors.None;
             };
-            // One HttpClient is shared by every dealer's "Pendientes" call and stays open after
-            // the loop.
-            HttpClient httpClientPendientes = new HttpClient(httpClientHandler);
+            // One HttpClient is shared by every dealer's "Pendientes" call and is disposed when
+            // the run ends.
+            using HttpClient httpClientPendientes = new HttpClient(httpClientHandler);
             httpClientPendientes.BaseAddress = new Uri(urlapi);
 
 
@@ -133,7 +133,7 @@ namespace WorkerServiceZalleTia.Jobs.ProcesadorSolicitudes
             {
                 return sslPolicyErrors == System.Net.Security.SslPolicyErrors.None;
             };
-            HttpClient httpClient = new HttpClient(httpClientHandler);
+            using HttpClient httpClient = new HttpClient(httpClientHandler);
             httpClient.BaseAddress = new Uri(urlBase);
             // 18,000,000 ms is 5 hours, the longest a single transaction may run before the call
             // gives up.

@@ -47,11 +47,11 @@ namespace WorkerServiceZalleTia
             {
                 _logger.LogInformation("Inicia Procesamiento del cliente --> " + client.Name);
 
-                // The start and end entries are both written with Situacion.Error, even though
-                // they only mark progress.
+                // The start and end entries only mark progress, so they are written with
+                // Situacion.Exito.
                 _repositorioConsultasService.InsertarBitacora(TipoProceso.VeltaviaWorkService, "", "", "", "", "",
                       "", "Inicia Procesamiento del cliente --> " + client.Name, "", FormatoRequest.Text, FormatoRequest.Text,
-                      Situacion.Error, "",client.Name);
+                      Situacion.Exito, "",client.Name);
 
                 // This list is replaced on the next line; the value that counts is whatever
                 // GetConfigClients returns.
@@ -73,7 +73,7 @@ namespace WorkerServiceZalleTia
 
                     _repositorioConsultasService.InsertarBitacora(TipoProceso.VeltaviaWorkService, "", "", "", "", "",
                       "", "Termina Procesamiento del cliente --> " + client.Name, "", FormatoRequest.Text, FormatoRequest.Text,
-                      Situacion.Error, "", client.Name);
+                      Situacion.Exito, "", client.Name);
 
                 }
             }

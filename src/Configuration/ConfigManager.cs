@@ -51,13 +51,12 @@ namespace WorkerServiceZalleTia.Configuration
             
             try
             {
-                // This replaces the empty list set in the constructor, and it is null when the
-                // section is absent.
-                this.ClientsSettings = configuration.GetSection("Veltavia:Clientes").Get<List<ClientsSettings>>();
+                // An absent section keeps the empty list set in the constructor.
+                this.ClientsSettings = configuration.GetSection("Veltavia:Clientes").Get<List<ClientsSettings>>() ?? this.ClientsSettings;
             }
             catch (Exception ex)
             {
-                new Exception("ERROR getting Configuration Settings.  EXCEPTION INFORMATION:  ", ex);
+                throw new Exception("ERROR getting Configuration Settings.  EXCEPTION INFORMATION:  ", ex);
             }
         }
         private void GetReglasSettings(IConfiguration configuration)
@@ -69,7 +68,7 @@ namespace WorkerServiceZalleTia.Configuration
             }
             catch (Exception ex)
             {
-                new Exception("ERROR getting Configuration Settings.  EXCEPTION INFORMATION:  ", ex);
+                throw new Exception("ERROR getting Configuration Settings.  EXCEPTION INFORMATION:  ", ex);
             }
         }
         /// <summary>

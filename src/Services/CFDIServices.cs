@@ -1,4 +1,5 @@
 using Microsoft.Extensions.Configuration;
+using Microsoft.Extensions.Logging;
 using Newtonsoft.Json;
 using RestSharp;
 using System;
@@ -12,10 +13,12 @@ namespace WorkerServiceZalleTia.Services
     public class CFDIServices : ICFDIService
     {
         private readonly IConfiguration _configuration;
+        private readonly ILogger<CFDIServices> _logger;
 
-        public CFDIServices(IConfiguration configuration)
+        public CFDIServices(IConfiguration configuration, ILogger<CFDIServices> logger)
         {
             _configuration = configuration;
+            _logger = logger;
         }
 
         private async Task<string> GetToken()
@@ -66,7 +69,7 @@ namespace WorkerServiceZalleTia.Services
 
                 if (string.IsNullOrEmpty(endpoint))
                 {
-                    throw (new Exception($"No se tiene configurado en el archivo 'appsettings.json' el endpoint del método de la API ServiceAPIMasterZalleTia para descarga de menus Toast."));
+                    throw (new Exception($"No se tiene configurado en el archivo 'appsettings.json' el endpoint del método de la API ServiceAPIMasterZalleTia para la verificación de Cancebilidad."));
                 }
 
                 // The token is fetched only after both settings are present, so a configuration
@@ -120,8 +123,13 @@ namespace WorkerServiceZalleTia.Services
             catch (Exception ex)
             {
                 // Every exception, including failures to get the token, ends up as text in msgRes
-                // and never propagates out of this method.
-                msgRes = $"Ocurrió un error inesperado al ejecutar la tarea programada para Toast en DescargaMenus. " + ex.Message;
+                // and never propagates out of this method; msgRes is logged below.
+                msgRes = $"Ocurrió un error inesperado al ejecutar la tarea programada para la verificación de Cancebilidad. " + ex.Message;
+            }
+
+            if (!string.IsNullOrEmpty(msgRes))
+            {
+                _logger.LogError(msgRes);
             }
         }
     }

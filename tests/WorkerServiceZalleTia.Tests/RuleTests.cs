@@ -111,6 +111,7 @@ namespace WorkerServiceZalleTia.Tests
 
             Assert.Equal("/master/connect/token", Assert.Single(s.Requests).Path);
             Assert.DoesNotContain(s.Requests, r => r.Path == endpoint);
+            Assert.Contains(s.Errors, e => e.Contains("invalid_client"));
         }
 
         [Theory]

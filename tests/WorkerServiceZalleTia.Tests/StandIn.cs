@@ -6,6 +6,8 @@ using System.Threading.Tasks;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Hosting;
+using Microsoft.Extensions.Logging;
+using Microsoft.Extensions.Logging.Testing;
 using Quartz;
 using WireMock;
 using WireMock.RequestBuilders;
@@ -48,6 +50,7 @@ namespace WorkerServiceZalleTia.Tests
             Host = Program.CreateHostBuilder(new string[0])
                 .UseContentRoot(AppContext.BaseDirectory)
                 .ConfigureAppConfiguration(c => c.AddInMemoryCollection(config))
+                .ConfigureLogging(l => l.AddFakeLogging())
                 .Build();
         }
 
@@ -71,6 +74,10 @@ namespace WorkerServiceZalleTia.Tests
         /// <summary>The requests received so far, oldest first.</summary>
         public List<IRequestMessage> Requests =>
             Server.LogEntries.Select(e => e.RequestMessage).OrderBy(r => r.DateTime).ToList();
+
+        /// <summary>The messages logged as errors so far.</summary>
+        public IEnumerable<string> Errors =>
+            Host.Services.GetFakeLogCollector().GetSnapshot().Where(r => r.Level == LogLevel.Error).Select(r => r.Message);
 
         public static string Header(IRequestMessage request, string name) =>
             request.Headers.FirstOrDefault(h => string.Equals(h.Key, name, StringComparison.OrdinalIgnoreCase)).Value?.FirstOrDefault();

@@ -40,56 +40,62 @@ namespace WorkerServiceZalleTia.Services
             {
                 // If the section is missing, Get returns null and the foreach throws; the catch
                 // below logs it and no dealer is processed. An exception thrown in the loop body,
-                // for example from token retrieval, ends the loop and skips the remaining dealers
-                // for that run.
+                // for example from token retrieval, is logged and the next dealer still runs.
                 List<Configuration.ClientsSettings> clientes = _configuration.GetSection("iDocCarAPI:Clientes").Get<List<Configuration.ClientsSettings>>();
 
                 foreach (var cliente in clientes)
                 {
-                    _logger.LogInformation("Proceso Agregar Unidad a Expediente (AUE) iniciado...");
-                    _logger.LogInformation("Cliente: " + cliente.ClientId + " (" + cliente.Name + ")");
-                    string url = _configuration["iDocCarAPI:ServiceApiMaster:UrlBase"];
-                    string endpoint = _configuration["iDocCarAPI:ServiceApiMaster:EndPoints:GetPurchaseDMS"];
-                    // A new token is requested for each dealer. Result blocks the thread until the
-                    // token arrives and rethrows any failure wrapped in an AggregateException.
-                    string token = _token.GetTokenServiceApiMaster(
-                        url,
-                        _configuration["iDocCarAPI:ServiceApiMaster:grant_type"],
-                        _configuration["iDocCarAPI:ServiceApiMaster:scope"],
-                        _configuration["iDocCarAPI:ServiceApiMaster:clientId"],
-                        _configuration["iDocCarAPI:ServiceApiMaster:clientSecret"]).Result;
-
-                    using var client = new RestClient(url);
-                    var request = new RestRequest(endpoint, Method.Get);
-                    request.AddHeader("Content-Type", "application/json");
-                    request.AddHeader("Authorization", "Bearer " + token);
-                    // Name identifies the dealer to ServiceApiMaster, while ClientId is passed on
-                    // to ZalleTiaSuite as OrganizedUnitCode.
-                    request.AddHeader("idDistribuidor", cliente.Name);
-
-                    var response = await client.ExecuteAsync(request);
-                    // Both conditions must hold, so any 2xx status other than 200 is logged as an
-                    // error.
-                    if (response.IsSuccessful && response.StatusCode == HttpStatusCode.OK)
+                    try
                     {
-                        requestAgregaUnidadZalletiaS = JsonConvert.DeserializeObject<requestAgregaUnidadZalletiaS>(response.Content.ToString());
+                        _logger.LogInformation("Proceso Agregar Unidad a Expediente (AUE) iniciado...");
+                        _logger.LogInformation("Cliente: " + cliente.ClientId + " (" + cliente.Name + ")");
+                        string url = _configuration["iDocCarAPI:ServiceApiMaster:UrlBase"];
+                        string endpoint = _configuration["iDocCarAPI:ServiceApiMaster:EndPoints:GetPurchaseDMS"];
+                        // A new token is requested for each dealer. Result blocks the thread until the
+                        // token arrives and rethrows any failure wrapped in an AggregateException.
+                        string token = _token.GetTokenServiceApiMaster(
+                            url,
+                            _configuration["iDocCarAPI:ServiceApiMaster:grant_type"],
+                            _configuration["iDocCarAPI:ServiceApiMaster:scope"],
+                            _configuration["iDocCarAPI:ServiceApiMaster:clientId"],
+                            _configuration["iDocCarAPI:ServiceApiMaster:clientSecret"]).Result;
 
-                        // A null body or null data means nothing is pending for this dealer, and
-                        // ZalleTiaSuite is not called.
-                        if (requestAgregaUnidadZalletiaS != null && requestAgregaUnidadZalletiaS.data != null)
+                        using var client = new RestClient(url);
+                        var request = new RestRequest(endpoint, Method.Get);
+                        request.AddHeader("Content-Type", "application/json");
+                        request.AddHeader("Authorization", "Bearer " + token);
+                        // Name identifies the dealer to ServiceApiMaster, while ClientId is passed on
+                        // to ZalleTiaSuite as OrganizedUnitCode.
+                        request.AddHeader("idDistribuidor", cliente.Name);
+
+                        var response = await client.ExecuteAsync(request);
+                        // Both conditions must hold, so any 2xx status other than 200 is logged as an
+                        // error.
+                        if (response.IsSuccessful && response.StatusCode == HttpStatusCode.OK)
                         {
-                            _logger.LogInformation("AUE: expedientes pendientes de Business Pro. " + response.Content);
+                            requestAgregaUnidadZalletiaS = JsonConvert.DeserializeObject<requestAgregaUnidadZalletiaS>(response.Content.ToString());
 
-                            await EnviarUnidadesZalleTiaSuite(requestAgregaUnidadZalletiaS.data, cliente.Name, cliente.ClientId);
+                            // A null body or null data means nothing is pending for this dealer, and
+                            // ZalleTiaSuite is not called.
+                            if (requestAgregaUnidadZalletiaS != null && requestAgregaUnidadZalletiaS.data != null)
+                            {
+                                _logger.LogInformation("AUE: expedientes pendientes de Business Pro. " + response.Content);
+
+                                await EnviarUnidadesZalleTiaSuite(requestAgregaUnidadZalletiaS.data, cliente.Name, cliente.ClientId);
+                            }
+                            else
+                            {
+                                _logger.LogInformation("AUE: no se encontraron expedientes pendientes por enviar.");
+                            }
                         }
                         else
                         {
-                            _logger.LogInformation("AUE: no se encontraron expedientes pendientes por enviar.");
+                            _logger.LogInformation("AUE: error al ejecutar el EndPoint (" + endpoint + ") para recuperar los expedientes de Business Pro. " + String.Join(" ", response?.ErrorMessage));
                         }
                     }
-                    else
+                    catch (Exception ex)
                     {
-                        _logger.LogInformation("AUE: error al ejecutar el EndPoint (" + endpoint + ") para recuperar los expedientes de Business Pro. " + String.Join(" ", response?.ErrorMessage));
+                        _logger.LogError("Ocurrió un error al ejecutar la tarea programada Agregar Unidad a Expediente: " + ex.Message);
                     }
                 }
             }

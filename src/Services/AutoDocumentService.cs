@@ -40,62 +40,68 @@ namespace WorkerServiceZalleTia.Services
             {
                 var clients = _configuration.GetSection("iDocCarAPI:Clientes").Get<List<ClientsSettings>>();
 
-                // Dealers run one after another. An exception for one dealer jumps to the outer
-                // catch and skips all the dealers after it. A failed HTTP status only logs and
-                // moves on to the next dealer.
+                // Dealers run one after another. An exception or a failed HTTP status for one
+                // dealer is logged and the loop moves on to the next dealer.
                 foreach (var cliente in clients)
                 {
-                    _logger.LogInformation("Proceso Subida Recibos para Cobros (SRC) iniciado...");
-                    _logger.LogInformation($"Cliente: {cliente.ClientId} ({cliente.Name})");
-
-                    var urlBase = _configuration["iDocCarAPI:ServiceApiMaster:UrlBase"];
-                    var endpoint = _configuration["iDocCarAPI:ServiceApiMaster:EndPoints:GetUploadCharge"];
-                    using var client = new RestClient(urlBase);
-                    var request = new RestRequest(endpoint, Method.Get);
-                    request.AddHeader("Content-Type", "application/json");
-                    // The master API picks the dealer by Name, while ZalleTiaSuite below gets ClientId
-                    // as OrganizedUnitCode. Swapping the two would send one dealer's data under
-                    // the other key.
-                    request.AddHeader("IdDealer", cliente.Name);
-
-                    var response = await client.ExecuteAsync(request);
-
-                    if (response.IsSuccessful)
+                    try
                     {
-                        // Each dealer overwrites autoRequest, so the returned list holds only the
-                        // last successful dealer's receipts. A literal "null" body gives null,
-                        // replaced by an empty list just below.
-                        autoRequest = JsonConvert.DeserializeObject<List<AutoDocumentRequest>>(response.Content.ToString());
+                        _logger.LogInformation("Proceso Subida Recibos para Cobros (SRC) iniciado...");
+                        _logger.LogInformation($"Cliente: {cliente.ClientId} ({cliente.Name})");
 
-                        if (autoRequest == null)
+                        var urlBase = _configuration["iDocCarAPI:ServiceApiMaster:UrlBase"];
+                        var endpoint = _configuration["iDocCarAPI:ServiceApiMaster:EndPoints:GetUploadCharge"];
+                        using var client = new RestClient(urlBase);
+                        var request = new RestRequest(endpoint, Method.Get);
+                        request.AddHeader("Content-Type", "application/json");
+                        // The master API picks the dealer by Name, while ZalleTiaSuite below gets ClientId
+                        // as OrganizedUnitCode. Swapping the two would send one dealer's data under
+                        // the other key.
+                        request.AddHeader("IdDealer", cliente.Name);
+
+                        var response = await client.ExecuteAsync(request);
+
+                        if (response.IsSuccessful)
                         {
-                            autoRequest = new List<AutoDocumentRequest>();
-                        }
+                            // Each dealer overwrites autoRequest, so the returned list holds only the
+                            // last successful dealer's receipts. A literal "null" body gives null,
+                            // replaced by an empty list just below.
+                            autoRequest = JsonConvert.DeserializeObject<List<AutoDocumentRequest>>(response.Content.ToString());
 
-                        if (autoRequest.Any())
-                        {
-                            _logger.LogInformation($"SRC: recibos pendientes de Business Pro. {response.Content}");
-                            var requestParameters = JsonConvert.SerializeObject(autoRequest);
-
-                            // All receipts go to ZalleTiaSuite in one request. If that fails, the
-                            // empty result skips the sync, and the receipts stay pending for the
-                            // next run.
-                            string json = await EnviarZalleTiaSuite(requestParameters, cliente.ClientId);
-                            if (!string.IsNullOrEmpty(json))
+                            if (autoRequest == null)
                             {
-                                // ZalleTiaSuite's reply body is forwarded unchanged, so the master API
-                                // must accept ZalleTiaSuite's response format.
-                                await SincronizarApimaster(json, cliente.Name);
+                                autoRequest = new List<AutoDocumentRequest>();
+                            }
+
+                            if (autoRequest.Any())
+                            {
+                                _logger.LogInformation($"SRC: recibos pendientes de Business Pro. {response.Content}");
+                                var requestParameters = JsonConvert.SerializeObject(autoRequest);
+
+                                // All receipts go to ZalleTiaSuite in one request. If that fails, the
+                                // empty result skips the sync, and the receipts stay pending for the
+                                // next run.
+                                string json = await EnviarZalleTiaSuite(requestParameters, cliente.ClientId);
+                                if (!string.IsNullOrEmpty(json))
+                                {
+                                    // ZalleTiaSuite's reply body is forwarded unchanged, so the master API
+                                    // must accept ZalleTiaSuite's response format.
+                                    await SincronizarApimaster(json, cliente.Name);
+                                }
+                            }
+                            else
+                            {
+                                _logger.LogInformation("SRC: no se encontraron recibos pendientes por enviar.");
                             }
                         }
                         else
                         {
-                            _logger.LogInformation("SRC: no se encontraron recibos pendientes por enviar.");
+                            _logger.LogInformation($"SRC: error al ejecutar el EndPoint ({endpoint}) para recuperar los recibos de Business Pro. " + string.Join(" ", response?.ErrorMessage ?? string.Empty));
                         }
                     }
-                    else
+                    catch (Exception ex)
                     {
-                        _logger.LogInformation($"SRC: error al ejecutar el EndPoint ({endpoint}) para recuperar los recibos de Business Pro. " + string.Join(" ", response?.ErrorMessage ?? string.Empty));
+                        _logger.LogError($"Ocurrió un error al ejecutar la tarea programada Subida Recibos para Cobros: {ex.Message}");
                     }
                 }
             }
@@ -104,8 +110,7 @@ namespace WorkerServiceZalleTia.Services
                 _logger.LogInformation($"Ocurrió un error al ejecutar la tarea programada Subida Recibos para Cobros: {ex.Message}");
             }
 
-            // Errors are only logged at Information level, never rethrown, so the scheduler never
-            // sees a failed run.
+            // Errors are only logged, never rethrown, so the scheduler never sees a failed run.
             return autoRequest;
         }
 

@@ -40,62 +40,69 @@ namespace WorkerServiceZalleTia.Services
             {
                 var clients = _configuration.GetSection("iDocCarAPI:Clientes").Get<List<ClientsSettings>>();
 
-                // An exception for one dealer, or for one item, ends the whole loop and skips the
-                // remaining items and dealers.
+                // An exception for one dealer, or for one item, skips the rest of that dealer's
+                // items; the next dealer still runs.
                 foreach (var cliente in clients)
                 {
-                    _logger.LogInformation("Proceso Cancelacion de Anticipos y Cobros (CAC) iniciado...");
-                    _logger.LogInformation($"Cliente: {cliente.ClientId} ({cliente.Name})");
-
-                    var urlBase = _configuration["iDocCarAPI:ServiceApiMaster:UrlBase"];
-                    var endpoint = _configuration["iDocCarAPI:ServiceApiMaster:EndPoints:GetCredit"];
-                    using var client = new RestClient(urlBase);
-                    var request = new RestRequest(endpoint, Method.Get);
-                    request.AddHeader("Content-Type", "application/json");
-                    request.AddHeader("IdDealer", cliente.Name);
-
-                    var restResponse = await client.ExecuteAsync(request);
-
-                    if (restResponse.IsSuccessful)
+                    try
                     {
-                        // The master API wraps the items in a ResponseController. If resultado is
-                        // missing from the JSON, the Any() call throws, and the outer catch logs
-                        // it and stops the run.
-                        response = JsonConvert.DeserializeObject<ResponseController>(restResponse.Content.ToString());
+                        _logger.LogInformation("Proceso Cancelacion de Anticipos y Cobros (CAC) iniciado...");
+                        _logger.LogInformation($"Cliente: {cliente.ClientId} ({cliente.Name})");
 
-                        if (response == null)
-                        {
-                            response = new ResponseController();
-                        }
+                        var urlBase = _configuration["iDocCarAPI:ServiceApiMaster:UrlBase"];
+                        var endpoint = _configuration["iDocCarAPI:ServiceApiMaster:EndPoints:GetCredit"];
+                        using var client = new RestClient(urlBase);
+                        var request = new RestRequest(endpoint, Method.Get);
+                        request.AddHeader("Content-Type", "application/json");
+                        request.AddHeader("IdDealer", cliente.Name);
 
-                        if (response.resultado.Any())
+                        var restResponse = await client.ExecuteAsync(request);
+
+                        if (restResponse.IsSuccessful)
                         {
-                            // One request pair per item, so a failure on one item leaves only that
-                            // item unsynced while the earlier items have already gone through.
-                            foreach (var item in response.resultado)
+                            // The master API wraps the items in a ResponseController. If resultado is
+                            // missing from the JSON, the Any() call throws, and the dealer's catch
+                            // logs it.
+                            response = JsonConvert.DeserializeObject<ResponseController>(restResponse.Content.ToString());
+
+                            if (response == null)
                             {
-                                var requestParameters = JsonConvert.SerializeObject(item);
-                                _logger.LogInformation($"CAC: recibos cancelados pendientes de Business Pro. {requestParameters}");
+                                response = new ResponseController();
+                            }
 
-                                // chargeId is sent both in the query string and inside the
-                                // serialized item.
-                                string json = await EnviarZalleTiaSuite(item.chargeId, requestParameters, cliente.ClientId);
-                                if (!string.IsNullOrEmpty(json))
+                            if (response.resultado.Any())
+                            {
+                                // One request pair per item, so a failure on one item leaves only that
+                                // item unsynced while the earlier items have already gone through.
+                                foreach (var item in response.resultado)
                                 {
-                                    // The sync posts ZalleTiaSuite's per-item reply, so the master API
-                                    // receives one call per cancelled charge.
-                                    await SincronizarApimaster(json, cliente.Name);
+                                    var requestParameters = JsonConvert.SerializeObject(item);
+                                    _logger.LogInformation($"CAC: recibos cancelados pendientes de Business Pro. {requestParameters}");
+
+                                    // chargeId is sent both in the query string and inside the
+                                    // serialized item.
+                                    string json = await EnviarZalleTiaSuite(item.chargeId, requestParameters, cliente.ClientId);
+                                    if (!string.IsNullOrEmpty(json))
+                                    {
+                                        // The sync posts ZalleTiaSuite's per-item reply, so the master API
+                                        // receives one call per cancelled charge.
+                                        await SincronizarApimaster(json, cliente.Name);
+                                    }
                                 }
+                            }
+                            else
+                            {
+                                _logger.LogInformation("CAC: no se encontraron recibos cancelados pendientes por enviar.");
                             }
                         }
                         else
                         {
-                            _logger.LogInformation("CAC: no se encontraron recibos cancelados pendientes por enviar.");
+                            _logger.LogInformation($"CAC: error al ejecutar el EndPoint ({endpoint}) para recuperar los recibos cancelados de Business Pro. " + string.Join(" ", restResponse?.ErrorMessage ?? string.Empty));
                         }
                     }
-                    else
+                    catch (Exception ex)
                     {
-                        _logger.LogInformation($"CAC: error al ejecutar el EndPoint ({endpoint}) para recuperar los recibos cancelados de Business Pro. " + string.Join(" ", restResponse?.ErrorMessage ?? string.Empty));
+                        _logger.LogError($"Ocurrió un error al ejecutar la tarea programada Cancelacion de Anticipos y Cobros: {ex.Message}");
                     }
                 }
             }

@@ -40,56 +40,62 @@ namespace WorkerServiceZalleTia.Services
             {
                 var clients = _configuration.GetSection("iDocCarAPI:Clientes").Get<List<ClientsSettings>>();
 
-                // A thrown exception stops processing for every remaining dealer, while a failed
-                // HTTP status only skips the current one.
+                // A thrown exception or a failed HTTP status only skips the current dealer.
                 foreach (var cliente in clients)
                 {
-                    _logger.LogInformation("Proceso Cancelacion de Expedientes (CE) iniciado...");
-                    _logger.LogInformation($"Cliente: {cliente.ClientId} ({cliente.Name})");
-
-                    var urlBase = _configuration["iDocCarAPI:ServiceApiMaster:UrlBase"];
-                    var endpoint = _configuration["iDocCarAPI:ServiceApiMaster:EndPoints:GetAutoCancel"];
-                    using var client = new RestClient(urlBase);
-                    var request = new RestRequest(endpoint, Method.Get);
-                    request.AddHeader("Content-Type", "application/json");
-                    // The master API is keyed by the dealer's Name, and ZalleTiaSuite by ClientId.
-                    request.AddHeader("IdDealer", cliente.Name);
-
-                    var response = await client.ExecuteAsync(request);
-
-                    if (response.IsSuccessful)
+                    try
                     {
-                        // Overwritten for each dealer. A "null" body becomes an empty list, and
-                        // then the dealer is only logged as having nothing pending.
-                        autoRequest = JsonConvert.DeserializeObject<List<RemoveInvoiceResponse>>(response.Content.ToString());
+                        _logger.LogInformation("Proceso Cancelacion de Expedientes (CE) iniciado...");
+                        _logger.LogInformation($"Cliente: {cliente.ClientId} ({cliente.Name})");
 
-                        if (autoRequest == null)
-                        {
-                            autoRequest = new List<RemoveInvoiceResponse>();
-                        }
+                        var urlBase = _configuration["iDocCarAPI:ServiceApiMaster:UrlBase"];
+                        var endpoint = _configuration["iDocCarAPI:ServiceApiMaster:EndPoints:GetAutoCancel"];
+                        using var client = new RestClient(urlBase);
+                        var request = new RestRequest(endpoint, Method.Get);
+                        request.AddHeader("Content-Type", "application/json");
+                        // The master API is keyed by the dealer's Name, and ZalleTiaSuite by ClientId.
+                        request.AddHeader("IdDealer", cliente.Name);
 
-                        if (autoRequest.Any())
+                        var response = await client.ExecuteAsync(request);
+
+                        if (response.IsSuccessful)
                         {
-                            var requestParameters = JsonConvert.SerializeObject(autoRequest);
-                            _logger.LogInformation($"CE: expedientes cancelados pendientes de Business Pro. {requestParameters}");
-                            // The batch is all or nothing: an empty reply means nothing is synced,
-                            // and the same files are fetched again next run.
-                            string json = await EnviarZalleTiaSuite(requestParameters, cliente.ClientId);
-                            if (!string.IsNullOrEmpty(json))
+                            // Overwritten for each dealer. A "null" body becomes an empty list, and
+                            // then the dealer is only logged as having nothing pending.
+                            autoRequest = JsonConvert.DeserializeObject<List<RemoveInvoiceResponse>>(response.Content.ToString());
+
+                            if (autoRequest == null)
                             {
-                                // Forwards ZalleTiaSuite's reply verbatim to the AutoCancel endpoint
-                                // of the master API.
-                                await SincronizarApimaster(json, cliente.Name);
+                                autoRequest = new List<RemoveInvoiceResponse>();
+                            }
+
+                            if (autoRequest.Any())
+                            {
+                                var requestParameters = JsonConvert.SerializeObject(autoRequest);
+                                _logger.LogInformation($"CE: expedientes cancelados pendientes de Business Pro. {requestParameters}");
+                                // The batch is all or nothing: an empty reply means nothing is synced,
+                                // and the same files are fetched again next run.
+                                string json = await EnviarZalleTiaSuite(requestParameters, cliente.ClientId);
+                                if (!string.IsNullOrEmpty(json))
+                                {
+                                    // Forwards ZalleTiaSuite's reply verbatim to the AutoCancel endpoint
+                                    // of the master API.
+                                    await SincronizarApimaster(json, cliente.Name);
+                                }
+                            }
+                            else
+                            {
+                                _logger.LogInformation("CE: no se encontraron expedientes cancelados pendientes por enviar.");
                             }
                         }
                         else
                         {
-                            _logger.LogInformation("CE: no se encontraron expedientes cancelados pendientes por enviar.");
+                            _logger.LogInformation($"CE: error al ejecutar el EndPoint ({endpoint}) para recuperar los expedientes cancelados de Business Pro. " + string.Join(" ", response?.ErrorMessage ?? string.Empty));
                         }
                     }
-                    else
+                    catch (Exception ex)
                     {
-                        _logger.LogInformation($"CE: error al ejecutar el EndPoint ({endpoint}) para recuperar los expedientes cancelados de Business Pro. " + string.Join(" ", response?.ErrorMessage ?? string.Empty));
+                        _logger.LogError($"Ocurrió un error al ejecutar la tarea programada Cancelacion de Expedientes: {ex.Message}");
                     }
                 }
             }

@@ -47,67 +47,74 @@ namespace WorkerServiceZalleTia.Services
                 // catch below logs that case and processes no client.
                 var clients = _configuration.GetSection("iDocCarAPI:Clientes").Get<List<ClientsSettings>>();
 
-                // The try wraps the whole loop, so an exception for one client stops processing
-                // for all the clients after it.
+                // Each client has its own try, so an exception for one client is logged and the
+                // clients after it still run.
                 foreach (var client in clients)
                 {
-                    _logger.LogInformation("Proceso Subida Documentos Genéricos (SDG) iniciado...");
-
-                    _logger.LogInformation("Cliente: " + client.ClientId + " (" + client.Name + ")");
-
-                    string urlBase = _configuration["iDocCarAPI:ServiceApiMaster:UrlBase"];
-                    string endpoint = _configuration["iDocCarAPI:ServiceApiMaster:EndPoints:GetUploadExternalFile"];
-
-                    using var restClient = new RestClient(urlBase);
-
-                    var request = new RestRequest(endpoint, Method.Get);
-
-                    request.AddHeader("Content-Type", "application/json");
-
-                    // The master API receives the client's Name as IdDealer, while the suite
-                    // upload below uses ClientId as OrganizedUnitCode.
-                    request.AddHeader("IdDealer", client.Name);
-
-                    var response = await restClient.ExecuteAsync(request);
-
-                    if (response.IsSuccessful)
+                    try
                     {
-                        // Each client overwrites this list, so after the loop it holds only the
-                        // last successful client's documents.
-                        genericoDocuments = JsonConvert.DeserializeObject<List<DocumentosGenericosRequest>>(response.Content.ToString());
+                        _logger.LogInformation("Proceso Subida Documentos Genéricos (SDG) iniciado...");
 
-                        // A JSON "null" body deserializes to null. Normalizing it here keeps the
-                        // Any() check from throwing.
-                        if (genericoDocuments == null)
+                        _logger.LogInformation("Cliente: " + client.ClientId + " (" + client.Name + ")");
+
+                        string urlBase = _configuration["iDocCarAPI:ServiceApiMaster:UrlBase"];
+                        string endpoint = _configuration["iDocCarAPI:ServiceApiMaster:EndPoints:GetUploadExternalFile"];
+
+                        using var restClient = new RestClient(urlBase);
+
+                        var request = new RestRequest(endpoint, Method.Get);
+
+                        request.AddHeader("Content-Type", "application/json");
+
+                        // The master API receives the client's Name as IdDealer, while the suite
+                        // upload below uses ClientId as OrganizedUnitCode.
+                        request.AddHeader("IdDealer", client.Name);
+
+                        var response = await restClient.ExecuteAsync(request);
+
+                        if (response.IsSuccessful)
                         {
-                            genericoDocuments = new List<DocumentosGenericosRequest>();
-                        }
+                            // Each client overwrites this list, so after the loop it holds only the
+                            // last successful client's documents.
+                            genericoDocuments = JsonConvert.DeserializeObject<List<DocumentosGenericosRequest>>(response.Content.ToString());
 
-                        if (genericoDocuments.Any())
-                        {
-                            string json = JsonConvert.SerializeObject(genericoDocuments);
-
-                            _logger.LogInformation("SDG: documentos genéricos pendientes de Business Pro. " + json);
-
-                            string resEnvioZalleTia = await EnviarZalleTiaSuite(json, client.ClientId);
-
-                            // An empty suite reply means the upload failed or threw, so the master
-                            // API is not told the documents were synchronized.
-                            if (!string.IsNullOrEmpty(resEnvioZalleTia))
+                            // A JSON "null" body deserializes to null. Normalizing it here keeps the
+                            // Any() check from throwing.
+                            if (genericoDocuments == null)
                             {
-                                // The suite's response body is forwarded unchanged as the request
-                                // body for the master API.
-                                await SincronizarApimaster(resEnvioZalleTia, client.Name);
+                                genericoDocuments = new List<DocumentosGenericosRequest>();
+                            }
+
+                            if (genericoDocuments.Any())
+                            {
+                                string json = JsonConvert.SerializeObject(genericoDocuments);
+
+                                _logger.LogInformation("SDG: documentos genéricos pendientes de Business Pro. " + json);
+
+                                string resEnvioZalleTia = await EnviarZalleTiaSuite(json, client.ClientId);
+
+                                // An empty suite reply means the upload failed or threw, so the master
+                                // API is not told the documents were synchronized.
+                                if (!string.IsNullOrEmpty(resEnvioZalleTia))
+                                {
+                                    // The suite's response body is forwarded unchanged as the request
+                                    // body for the master API.
+                                    await SincronizarApimaster(resEnvioZalleTia, client.Name);
+                                }
+                            }
+                            else
+                            {
+                                _logger.LogInformation("SDG: no se encontraron documentos genéricos pendientes por enviar.");
                             }
                         }
                         else
                         {
-                            _logger.LogInformation("SDG: no se encontraron documentos genéricos pendientes por enviar.");
+                            _logger.LogInformation("SDG: error al ejecutar el EndPoint (" + endpoint + ") para recuperar los documentos genéricos de Business Pro. " + string.Join(" ", response?.ErrorMessage));
                         }
                     }
-                    else
+                    catch (Exception ex)
                     {
-                        _logger.LogInformation("SDG: error al ejecutar el EndPoint (" + endpoint + ") para recuperar los documentos genéricos de Business Pro. " + string.Join(" ", response?.ErrorMessage));
+                        _logger.LogError("Ocurrió un error al ejecutar la tarea programada Subida Documentos Genéricos: " + ex.Message);
                     }
                 }
             }

@@ -39,55 +39,62 @@ namespace WorkerServiceZalleTia.Services
 				var clientesSettings = _configuration.GetSection("iDocCarAPI:Clientes").Get<List<ClientsSettings>>();
 				foreach (var cliente in clientesSettings)
 				{
-					_logger.LogInformation("Proceso Actualizacion de Expedientes (AE) iniciado...");
-					_logger.LogInformation("Cliente: " + cliente.ClientId + " (" + cliente.Name + ")");
-					/* Obtener Expedientes a Actualizar */
-					string url = _configuration["iDocCarAPI:ServiceApiMaster:UrlBase"];
-					var endpoint = _configuration["iDocCarAPI:ServiceApiMaster:EndPoints:GetUpdateDMS"];
-					var grant_type = _configuration["iDocCarAPI:ServiceApiMaster:grant_type"];
-					var scope = _configuration["iDocCarAPI:ServiceApiMaster:scope"];
-					var client_id = _configuration["iDocCarAPI:ServiceApiMaster:clientId"];
-					var client_secret = _configuration["iDocCarAPI:ServiceApiMaster:clientSecret"];
-					// A new token is requested for every dealer; Token.Result blocks until it
-					// arrives, and a failed token request surfaces here as an exception.
-					var Token = _token.GetTokenServiceApiMaster(url, grant_type, scope, client_id, client_secret);
-					using var client = new RestClient(url);
-					var request = new RestRequest(endpoint, Method.Get)
-						.AddHeader("Authorization", "Bearer " + Token.Result)
-						.AddHeader("idDistribuidor", cliente.Name);
-					var response = await client.ExecuteAsync(request);
-					// Only a 200 counts as success; other 2xx codes go to the error branch.
-					if (response.IsSuccessful && response.StatusCode == HttpStatusCode.OK)
+					try
 					{
-						content = JsonConvert.DeserializeObject<requestZalletiaS>(response.Content.ToString());
-						// Throws if the response has no data array, which ends the loop for all
-						// remaining dealers through the outer catch.
-						if (content.data.Any())
+						_logger.LogInformation("Proceso Actualizacion de Expedientes (AE) iniciado...");
+						_logger.LogInformation("Cliente: " + cliente.ClientId + " (" + cliente.Name + ")");
+						/* Obtener Expedientes a Actualizar */
+						string url = _configuration["iDocCarAPI:ServiceApiMaster:UrlBase"];
+						var endpoint = _configuration["iDocCarAPI:ServiceApiMaster:EndPoints:GetUpdateDMS"];
+						var grant_type = _configuration["iDocCarAPI:ServiceApiMaster:grant_type"];
+						var scope = _configuration["iDocCarAPI:ServiceApiMaster:scope"];
+						var client_id = _configuration["iDocCarAPI:ServiceApiMaster:clientId"];
+						var client_secret = _configuration["iDocCarAPI:ServiceApiMaster:clientSecret"];
+						// A new token is requested for every dealer; Token.Result blocks until it
+						// arrives, and a failed token request surfaces here as an exception.
+						var Token = _token.GetTokenServiceApiMaster(url, grant_type, scope, client_id, client_secret);
+						using var client = new RestClient(url);
+						var request = new RestRequest(endpoint, Method.Get)
+							.AddHeader("Authorization", "Bearer " + Token.Result)
+							.AddHeader("idDistribuidor", cliente.Name);
+						var response = await client.ExecuteAsync(request);
+						// Only a 200 counts as success; other 2xx codes go to the error branch.
+						if (response.IsSuccessful && response.StatusCode == HttpStatusCode.OK)
 						{
-							_logger.LogInformation("AE: expedientes pendientes de Business Pro. " +
-							response.Content);
-							/* Enviar Expedientes a Actualizar - ZALLETIA-*/
-							await EnviarDoctosZalleTiaSuite(content, cliente.Name, cliente.ClientId);
+							content = JsonConvert.DeserializeObject<requestZalletiaS>(response.Content.ToString());
+							// Throws if the response has no data array; the dealer's catch logs it
+							// and the next dealer still runs.
+							if (content.data.Any())
+							{
+								_logger.LogInformation("AE: expedientes pendientes de Business Pro. " +
+								response.Content);
+								/* Enviar Expedientes a Actualizar - ZALLETIA-*/
+								await EnviarDoctosZalleTiaSuite(content, cliente.Name, cliente.ClientId);
+							}
+							else
+							{
+								_logger.LogInformation("AE: no se encontraron expedientes pendientes por enviar.");
+							}
 						}
 						else
 						{
-							_logger.LogInformation("AE: no se encontraron expedientes pendientes por enviar.");
+							// An HTTP error for one dealer is only logged; the loop moves on to the
+							// next dealer.
+							_logger.LogInformation("AE: error al ejecutar el EndPoint (" + endpoint + ") " +
+								"para recuperar los expedientes de Business Pro. " + string.Join(" ",
+								new string[] { response?.ErrorMessage }));
 						}
 					}
-					else
+					catch (Exception ex)
 					{
-						// An HTTP error for one dealer is only logged; the loop moves on to the
-						// next dealer.
-						_logger.LogInformation("AE: error al ejecutar el EndPoint (" + endpoint + ") " +
-							"para recuperar los expedientes de Business Pro. " + string.Join(" ",
-							new string[] { response?.ErrorMessage }));
+						_logger.LogError("Ocurrió un error al ejecutar la tarea programada " +
+							"Actualizacion de Expedientes: " + ex.Message);
 					}
 				}
 			}
 			catch (Exception ex)
 			{
-				// Any exception here stops the whole pass, so dealers after the failing one are
-				// skipped until the next run.
+				// Only a missing Clientes section gets here, so no dealer is processed.
 				_logger.LogInformation("Ocurrió un error al ejecutar la tarea programada " +
 					"Actualizacion de Expedientes: " + ex.Message);
 			}

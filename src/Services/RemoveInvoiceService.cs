@@ -34,9 +34,9 @@ namespace WorkerServiceZalleTia.Services
         }
 
         /// <summary>
-        /// The try wraps the whole loop, so an exception for one client stops every client after
-        /// it. result is replaced on each pass, so the returned list holds only the last client's
-        /// invoices.
+        /// Each client has its own try, so an exception for one client is logged and the next
+        /// client still runs. result is replaced on each pass, so the returned list holds only the
+        /// last client's invoices.
         /// </summary>
         private async Task<List<RemoveInvoiceResponse>> ObtenerDocumentosApiMaster()
         {
@@ -48,61 +48,68 @@ namespace WorkerServiceZalleTia.Services
                 var clients = _configuration.GetSection("iDocCarAPI:Clientes").Get<List<ClientsSettings>>();
                 foreach (var cliente in clients)
                 {
-                    _logger.LogInformation("Proceso Cancelación de Factura (CF) iniciado...");
-                    _logger.LogInformation("Cliente: " + cliente.ClientId + " (" + cliente.Name + ")");
-                    var url = _configuration["iDocCarAPI:ServiceApiMaster:UrlBase"];
-                    var endPoint = _configuration["iDocCarAPI:ServiceApiMaster:EndPoints:GetRemoveInvoiced"];
-
-                    using RestClient client = new RestClient(url);
-                    RestRequest request = new RestRequest(endPoint, Method.Get);
-                    request.AddHeader("Content-Type", "application/json");
-                    // The master receives the client's Name as IdDealer, both here and when
-                    // syncing back. The suite receives ClientId instead.
-                    request.AddHeader("IdDealer", cliente.Name);
-
-                    RestResponse response = await client.ExecuteAsync(request);
-
-                    if (response.IsSuccessful)
+                    try
                     {
-                        // A body of "null" deserializes to null. It is replaced by an empty list
-                        // so the Any() check treats it as nothing pending.
-                        result = JsonConvert.DeserializeObject<List<RemoveInvoiceResponse>>(response.Content.ToString());
-                        if (result == null)
-                        {
-                            result = new List<RemoveInvoiceResponse>();
-                        }
-                        if (result.Any())
-                        {
-                            var json = JsonConvert.SerializeObject(result);
-                            _logger.LogInformation("CF: facturas canceladas pendientes de Business Pro. " + json);
-                            var iDocCarResponse = await EnviarZalleTiaSuite(json, cliente.ClientId);
-                            // An empty string is EnviarZalleTiaSuite's failure signal. In that case
-                            // nothing is posted back to the master for this client.
-                            if (!string.IsNullOrEmpty(iDocCarResponse))
-                            {
-                                // The suite's response body is passed on unchanged as the body of
-                                // the master's request.
-                                await SincronizarApimaster(iDocCarResponse, cliente.Name);
-                            }
+                        _logger.LogInformation("Proceso Cancelación de Factura (CF) iniciado...");
+                        _logger.LogInformation("Cliente: " + cliente.ClientId + " (" + cliente.Name + ")");
+                        var url = _configuration["iDocCarAPI:ServiceApiMaster:UrlBase"];
+                        var endPoint = _configuration["iDocCarAPI:ServiceApiMaster:EndPoints:GetRemoveInvoiced"];
 
+                        using RestClient client = new RestClient(url);
+                        RestRequest request = new RestRequest(endPoint, Method.Get);
+                        request.AddHeader("Content-Type", "application/json");
+                        // The master receives the client's Name as IdDealer, both here and when
+                        // syncing back. The suite receives ClientId instead.
+                        request.AddHeader("IdDealer", cliente.Name);
+
+                        RestResponse response = await client.ExecuteAsync(request);
+
+                        if (response.IsSuccessful)
+                        {
+                            // A body of "null" deserializes to null. It is replaced by an empty list
+                            // so the Any() check treats it as nothing pending.
+                            result = JsonConvert.DeserializeObject<List<RemoveInvoiceResponse>>(response.Content.ToString());
+                            if (result == null)
+                            {
+                                result = new List<RemoveInvoiceResponse>();
+                            }
+                            if (result.Any())
+                            {
+                                var json = JsonConvert.SerializeObject(result);
+                                _logger.LogInformation("CF: facturas canceladas pendientes de Business Pro. " + json);
+                                var iDocCarResponse = await EnviarZalleTiaSuite(json, cliente.ClientId);
+                                // An empty string is EnviarZalleTiaSuite's failure signal. In that case
+                                // nothing is posted back to the master for this client.
+                                if (!string.IsNullOrEmpty(iDocCarResponse))
+                                {
+                                    // The suite's response body is passed on unchanged as the body of
+                                    // the master's request.
+                                    await SincronizarApimaster(iDocCarResponse, cliente.Name);
+                                }
+
+                            }
+                            else
+                            {
+                                _logger.LogInformation("CF: no se encontraron facturas canceladas pendientes por enviar.");
+                            }
                         }
                         else
                         {
-                            _logger.LogInformation("CF: no se encontraron facturas canceladas pendientes por enviar.");
+                            _logger.LogInformation("CF: error al ejecutar el EndPoint (" + endPoint + ") para recuperar las facturas canceladas de Business Pro. " + string.Join(" ", response?.ErrorMessage));
+
                         }
+
                     }
-                    else
+                    catch (Exception ex)
                     {
-                        _logger.LogInformation("CF: error al ejecutar el EndPoint (" + endPoint + ") para recuperar las facturas canceladas de Business Pro. " + string.Join(" ", response?.ErrorMessage));
-
+                        _logger.LogError("Ocurrió un error al ejecutar la tarea programada Cancelación de Facturas: " + ex.Message);
                     }
-
                 }
             }
             catch (Exception ex)
             {
-                // Errors in this service are logged at Information level and only with ex.Message,
-                // so the stack trace is not recorded.
+                // Errors in this service are logged only with ex.Message, so the stack trace is not
+                // recorded.
                 _logger.LogInformation("Ocurrió un error al ejecutar la tarea programada Cancelación de Facturas: " + ex.Message);
             }
             return result;

@@ -90,6 +90,26 @@ namespace WorkerServiceZalleTia.Tests
             Assert.DoesNotContain(s.Requests, r => r.Path.StartsWith("/suite/api") || r.Path.StartsWith("/master/api") && r.Method == "POST");
         }
 
+        [Theory]
+        [InlineData("AutoDocumentJob", "GetUploadCharge", "IdDealer")]
+        [InlineData("DocumentoGenericoJob", "GetUploadExternalFile", "IdDealer")]
+        [InlineData("RemoveInvoiceJob", "GetRemoveInvoiced", "IdDealer")]
+        [InlineData("CancelacionPrePedidosJob", "GetAutoCancel", "IdDealer")]
+        [InlineData("CancelacionAnticipoJob", "GetCredit", "IdDealer")]
+        [InlineData("AgregarUnidadExpedienteJob", "GetPurchaseDMS", "idDistribuidor")]
+        [InlineData("ExtraerExpedientesActualizarJob", "GetUpdateDMS", "idDistribuidor")]
+        public async Task IDocCarJob_ADealerWhoseListFailsLeavesTheNextOneSent(string job, string list, string header)
+        {
+            using var s = new StandIn();
+            s.Answer("GET", "/master/api/iDocCar/" + list, "{\"data\":", match: r => r.WithHeader(header, "DEALER01"));
+
+            await s.RunJob(job);
+
+            Assert.DoesNotContain(s.Requests, r => Header(r, "OrganizedUnitCode") == "OU001");
+            Assert.Contains(s.Requests, r => r.Path.StartsWith("/suite/api/iDocCar/") && Header(r, "OrganizedUnitCode") == "OU002");
+            Assert.Contains(s.Errors, e => e.StartsWith("Ocurrió un error al ejecutar la tarea programada"));
+        }
+
         public static TheoryData<string, string, Func<IServiceProvider, Task>> TriggerServices => new()
         {
             { "ExtraerInformacionVentaServicios", "/master/api/Extractor/VentaServicios", sp => sp.GetRequiredService<IExtractorGeneralService>().ExtraerInformacionVentaServicios() },

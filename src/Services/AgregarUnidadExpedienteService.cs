@@ -107,9 +107,9 @@ namespace WorkerServiceZalleTia.Services
 
         private async Task EnviarUnidadesZalleTiaSuite(AgregaUnidadExpedienteRequest content, string dealer, string organizedUnitCode)
         {
-            // Starts as an empty, non-null instance. If the ZalleTiaSuite call fails, it keeps that
-            // value, the null check below still passes, and UpdateDMS runs with it.
-            PurchaseDmsResponse resultBPS = new PurchaseDmsResponse();
+            // Starts as null. If the ZalleTiaSuite call fails, it keeps that value and the null
+            // check below skips UpdateDMS.
+            PurchaseDmsResponse resultBPS = null;
             try
             {
                 _logger.LogInformation("AUE: Envío de expedientes a ZalleTiaSuite.");

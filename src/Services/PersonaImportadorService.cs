@@ -139,13 +139,15 @@ namespace WorkerServiceZalleTia.Services
                 if (result.Any())
                 {
                     string jsonString = JsonConvert.SerializeObject(result);
-                    await UpdatePersonaZalleTiaSuite(jsonString);
-                    // The ids are queued whatever the suite returned, because
-                    // UpdatePersonaZalleTiaSuite swallows its own errors and reports no result.
-                    result.ForEach(x =>
+                    // The ids are queued only when the suite took the update, so a refused
+                    // update stays pending for the next run.
+                    if (await UpdatePersonaZalleTiaSuite(jsonString))
                     {
-                        lstIdPersonaSync.Add(x.idpersonaexterno);
-                    });
+                        result.ForEach(x =>
+                        {
+                            lstIdPersonaSync.Add(x.idpersonaexterno);
+                        });
+                    }
                 }
             }
             catch (Exception ex)
@@ -203,8 +205,8 @@ namespace WorkerServiceZalleTia.Services
         }
 
         /// <summary>
-        /// Fetches the persons deleted in the master system, deletes them in the suite, then
-        /// confirms them to the master right away with only their idpersonaexterno.
+        /// Fetches the persons deleted in the master system, deletes them in the suite, then, when
+        /// the suite took the deletion, confirms them to the master with only their idpersonaexterno.
         /// </summary>
         private async Task<List<PersonaImportadorEliminar>> ConsultaPersonasBaja()
         {
@@ -235,16 +237,18 @@ namespace WorkerServiceZalleTia.Services
                 if (result.Any())
                 {
                     string jsonString = JsonConvert.SerializeObject(result);
-                    await DeletePersonaZalleTiaSuite(jsonString);
-                    // The confirmation payload keeps only the external id. Any other fields of the
-                    // fetched records are dropped.
-                    List<PersonaImportadorEliminar> sincronizar = new List<PersonaImportadorEliminar>();
-                    result.ForEach(x =>
+                    if (await DeletePersonaZalleTiaSuite(jsonString))
                     {
-                        sincronizar.Add(new PersonaImportadorEliminar() { idpersonaexterno = x.idpersonaexterno });
-                    });
-                    string sincronizar_resultado = JsonConvert.SerializeObject(sincronizar);
-                    await SincronizaPersona(sincronizar_resultado);
+                        // The confirmation payload keeps only the external id. Any other fields of the
+                        // fetched records are dropped.
+                        List<PersonaImportadorEliminar> sincronizar = new List<PersonaImportadorEliminar>();
+                        result.ForEach(x =>
+                        {
+                            sincronizar.Add(new PersonaImportadorEliminar() { idpersonaexterno = x.idpersonaexterno });
+                        });
+                        string sincronizar_resultado = JsonConvert.SerializeObject(sincronizar);
+                        await SincronizaPersona(sincronizar_resultado);
+                    }
                 }
             }
             catch (Exception ex)
@@ -329,8 +333,8 @@ namespace WorkerServiceZalleTia.Services
 
         #region MetodosZalleTiaSuite
         /// <summary>
-        /// Suite calls send no IdDealer header, unlike the master calls. Each of them only logs its
-        /// outcome and never throws.
+        /// Suite calls send no IdDealer header, unlike the master calls. Each of them logs its
+        /// outcome and never throws; update and delete return whether the suite took the call.
         /// </summary>
         private async Task CreatePersonaZalleTiaSuite(object content)
         {
@@ -357,7 +361,7 @@ namespace WorkerServiceZalleTia.Services
             }
         }
 
-        private async Task UpdatePersonaZalleTiaSuite(object content)
+        private async Task<bool> UpdatePersonaZalleTiaSuite(object content)
         {
             try
             {
@@ -370,6 +374,7 @@ namespace WorkerServiceZalleTia.Services
                 if (response.IsSuccessful)
                 {
                     _logger.LogInformation("Resultado ZalleTiaSuite.modificarpersona: " + response.Content.ToString());
+                    return true;
                 }
                 else
                 {
@@ -380,9 +385,11 @@ namespace WorkerServiceZalleTia.Services
             {
                 _logger.LogError(ex, "PersonaImportadorService.UpdatePersonaZalleTiaSuite");
             }
+
+            return false;
         }
 
-        private async Task DeletePersonaZalleTiaSuite(object content)
+        private async Task<bool> DeletePersonaZalleTiaSuite(object content)
         {
             try
             {
@@ -395,6 +402,7 @@ namespace WorkerServiceZalleTia.Services
                 if (response.IsSuccessful)
                 {
                     _logger.LogInformation("Resultado ZalleTiaSuite.bajapersona: " + response.Content.ToString());
+                    return true;
                 }
                 else
                 {
@@ -405,6 +413,8 @@ namespace WorkerServiceZalleTia.Services
             {
                 _logger.LogError(ex, "PersonaImportadorService.DeletePersonaZalleTiaSuite");
             }
+
+            return false;
         }
 
         /// <summary>

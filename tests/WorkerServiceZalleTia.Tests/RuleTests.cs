@@ -28,6 +28,22 @@ namespace WorkerServiceZalleTia.Tests
         }
 
         [Fact]
+        public async Task SincronizadorPersonaJob_ConfirmsNoPersonTheSuiteRefused()
+        {
+            using var s = new StandIn();
+            s.Answer("POST", "/suite/api/Persona/ModificarPersona", "{}", 500);
+            s.Answer("POST", "/suite/api/Persona/BajaPersona", "{}", 500);
+
+            await s.RunJob("SincronizadorPersonaJob");
+
+            var confirmed = s.Requests.Where(r => r.Path == "/master/api/Persona/PersonaSincronizada")
+                .SelectMany(r => Newtonsoft.Json.Linq.JArray.Parse(r.Body).Select(p => (int)p["idpersonaexterno"]));
+            Assert.DoesNotContain(1002, confirmed);
+            Assert.DoesNotContain(1004, confirmed);
+            Assert.Contains(1003, confirmed);
+        }
+
+        [Fact]
         public async Task VeltaviaJob_SkipsAClientWhoseParametersFail()
         {
             using var s = new StandIn();

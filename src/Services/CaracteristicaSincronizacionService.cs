@@ -31,7 +31,7 @@ namespace WorkerServiceZalleTia.Services
 
         /// <summary>
         /// Returns true when nothing is pending, because success starts true and the confirmation
-        /// step is skipped.
+        /// step is skipped. A failed fetch or a failed e-commerce call returns false.
         /// </summary>
         public async Task<bool> Sincronzar()
         {
@@ -39,15 +39,19 @@ namespace WorkerServiceZalleTia.Services
 
             var productos = await GetSincronizacionData();
 
-            // A failed fetch also yields an empty list, so a download error is reported as
-            // success, not failure.
+            // A failed fetch yields null and is reported as failure.
+            if (productos == null)
+            {
+                return false;
+            }
+
             if (productos.Any())
             {
                 var sincronizacionResultado = await Sincronizacion(productos);
 
-                // The confirmation is sent even when the e-commerce call failed and returned an
-                // empty list, so an empty result set is posted to the master API.
-                success = await ConfirmarSincronizacion(sincronizacionResultado);
+                // A failed e-commerce call returns an empty list; nothing is confirmed to the
+                // master API and the step fails.
+                success = sincronizacionResultado.Any() && await ConfirmarSincronizacion(sincronizacionResultado);
 
                 _logger.LogInformation("Sincronizacion de caracteristicas finalizado: {0}", JsonConvert.SerializeObject(sincronizacionResultado));
             }
@@ -56,8 +60,8 @@ namespace WorkerServiceZalleTia.Services
         }
 
         /// <summary>
-        /// Any non-success HTTP status, a Success flag of false, or an exception all collapse into
-        /// an empty list. Callers cannot tell "nothing pending" from "fetch failed".
+        /// Any non-success HTTP status, a Success flag of false, or an exception returns null, so
+        /// callers can tell "fetch failed" from "nothing pending".
         /// </summary>
         private async Task<List<CaracteristicaSincronizacionData>> GetSincronizacionData()
         {
@@ -90,7 +94,7 @@ namespace WorkerServiceZalleTia.Services
                 _logger.LogError(ex, nameof(CaracteristicaSincronizacionService) + "." + nameof(GetSincronizacionData));
             }
 
-            return new List<CaracteristicaSincronizacionData>();
+            return null;
         }
 
         /// <summary>

@@ -30,7 +30,7 @@ namespace WorkerServiceZalleTia.Services
         /// <summary>
         /// An empty list means either that nothing is pending or that the fetch failed, and both
         /// cases skip the push and the confirmation. If the push fails, Sincronizacion yields an
-        /// empty list, and that empty list is still sent as the confirmation.
+        /// empty list, and nothing is sent as the confirmation.
         /// </summary>
         public async Task Sincronzar()
         {
@@ -38,7 +38,10 @@ namespace WorkerServiceZalleTia.Services
             if (productos.Any())
             {
                 List<ConfirmaSincronizacionResponse> sincronizacionResultado = await Sincronizacion(productos);
-                await ConfirmarSincronizacion(sincronizacionResultado);
+                if (sincronizacionResultado.Any())
+                {
+                    await ConfirmarSincronizacion(sincronizacionResultado);
+                }
                 _logger.LogInformation("Sincronizacion de productos finalizado: {0}", JsonConvert.SerializeObject(sincronizacionResultado));
 
             }

@@ -30,25 +30,29 @@ namespace WorkerServiceZalleTia.Services
         }
         /// <summary>
         /// Returns true when there is nothing to sync; otherwise it returns the confirmation
-        /// result. If the e-commerce call fails, an empty result list is still sent for
-        /// confirmation.
+        /// result. A failed fetch or a failed e-commerce call returns false, and nothing is sent
+        /// for confirmation.
         /// </summary>
         public async Task<bool> Sincronzar()
         {
             var success = true;
             var data = await GetSincronizacionData();
+            if (data == null)
+            {
+                return false;
+            }
             if (data.Any())
             {
                 var sincronizacionResultado = await Sincronizacion(data);
-                success = await ConfirmarSincronizacion(sincronizacionResultado);
+                success = sincronizacionResultado.Any() && await ConfirmarSincronizacion(sincronizacionResultado);
                 _logger.LogInformation("Sincronizacion de unidades de medida finalizado: {0}", JsonConvert.SerializeObject(sincronizacionResultado));
             }
             return success;
         }
 
         /// <summary>
-        /// Any failure returns an empty list, and Sincronzar treats that as nothing to sync.
-        /// Failures include an HTTP error, Success being false and unreadable JSON.
+        /// Any failure returns null, and Sincronzar reports it as failure. Failures include an
+        /// HTTP error, Success being false and unreadable JSON.
         /// </summary>
         private async Task<List<UnidadMedidaSincronizacionData>> GetSincronizacionData()
         {
@@ -75,7 +79,7 @@ namespace WorkerServiceZalleTia.Services
             {
                 _logger.LogError(ex, "UnidadMedidaSincronizacionService.GetSincronizacionData");
             }
-            return new List<UnidadMedidaSincronizacionData>();
+            return null;
         }
 
         /// <summary>

@@ -38,8 +38,8 @@ namespace WorkerServiceZalleTia.Services
             // one extra round trip. The values are put into the form body without escaping, so
             // they must not contain '&' or '='.
             var grantType = "client_credentials";
-            var clientId = "zalletia_api";
-            var clientName = "<client-id>";
+            var scope = "zalletia_api";
+            var clientId = "<client-id>";
             var clientSecret = "<client-secret>";
 
             // The public callers check UrlBase before calling this, so an empty base URL from them
@@ -47,7 +47,7 @@ namespace WorkerServiceZalleTia.Services
             using var clientAPI = new RestClient(_configuration["Servicios:ApiMaster:UrlBase"]);
             var requestToken = new RestRequest("connect/token", Method.Post);
             requestToken.AddHeader("content-type", "application/x-www-form-urlencoded");
-            requestToken.AddParameter("application/x-www-form-urlencoded", $"grant_type={grantType}&scope={clientId}&client_id={clientName}&client_secret={clientSecret}", ParameterType.RequestBody);
+            requestToken.AddParameter("application/x-www-form-urlencoded", $"grant_type={grantType}&scope={scope}&client_id={clientId}&client_secret={clientSecret}", ParameterType.RequestBody);
 
             var responseToken = await clientAPI.ExecuteAsync(requestToken);
 

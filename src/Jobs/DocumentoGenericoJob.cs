@@ -9,12 +9,12 @@ namespace WorkerServiceZalleTia.Jobs
     /// </summary>
     public class DocumentoGenericoJob : IJob
     {
-        private readonly IDocumentosGenericosService _autoDocumentService;
+        private readonly IDocumentosGenericosService _documentosGenericosService;
 
 
-        public DocumentoGenericoJob(IDocumentosGenericosService autoDocumentService)
+        public DocumentoGenericoJob(IDocumentosGenericosService documentosGenericosService)
         {
-            _autoDocumentService = autoDocumentService;
+            _documentosGenericosService = documentosGenericosService;
         }
 
         /// <summary>
@@ -22,7 +22,7 @@ namespace WorkerServiceZalleTia.Jobs
         /// </summary>
         public async Task Execute(IJobExecutionContext context)
         {
-            await _autoDocumentService.EnviarDocumentosZalleTiaSuite();
+            await _documentosGenericosService.EnviarDocumentosZalleTiaSuite();
         }
     }
 }

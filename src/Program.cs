@@ -95,7 +95,7 @@ namespace WorkerServiceZalleTia
 
                     services.AddScoped<IExtractorGeneralService, ExtractorGeneralService>();
 
-                    services.AddScoped<IReporteDistribudiresMarcaService, ReporteDistribudiresMarcaService>();
+                    services.AddScoped<IReporteDistribuidoresMarcaService, ReporteDistribuidoresMarcaService>();
 
                     services.AddScoped<IPersonaImportadorService, PersonaImportadorService>();
 

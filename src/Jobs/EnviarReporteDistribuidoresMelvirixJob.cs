@@ -10,11 +10,11 @@ namespace WorkerServiceZalleTia.Jobs
     [DisallowConcurrentExecution]
     public class EnviarReporteDistribuidoresMelvirixJob : IJob
     {
-        private readonly IReporteDistribudiresMarcaService _reporteDistribudiresMarcaService;
+        private readonly IReporteDistribuidoresMarcaService _reporteDistribuidoresMarcaService;
 
-        public EnviarReporteDistribuidoresMelvirixJob(IReporteDistribudiresMarcaService reporteDistribudiresMarcaService)
+        public EnviarReporteDistribuidoresMelvirixJob(IReporteDistribuidoresMarcaService reporteDistribuidoresMarcaService)
         {
-            _reporteDistribudiresMarcaService = reporteDistribudiresMarcaService;
+            _reporteDistribuidoresMarcaService = reporteDistribuidoresMarcaService;
         }
 
         /// <summary>
@@ -22,7 +22,7 @@ namespace WorkerServiceZalleTia.Jobs
         /// </summary>
         public async Task Execute(IJobExecutionContext context)
         {
-            await _reporteDistribudiresMarcaService.EnviarReporteDistribuidoresMelvirix();
+            await _reporteDistribuidoresMarcaService.EnviarReporteDistribuidoresMelvirix();
         }
     }
 }

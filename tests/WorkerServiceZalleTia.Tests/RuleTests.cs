@@ -131,7 +131,7 @@ namespace WorkerServiceZalleTia.Tests
             { "ExtraerInformacionVentaServicios", "/master/api/Extractor/VentaServicios", sp => sp.GetRequiredService<IExtractorGeneralService>().ExtraerInformacionVentaServicios() },
             { "ExportarActivosFijos", "/master/api/ActivosFijos/Exportar", sp => sp.GetRequiredService<IActivosFijosService>().ExportarActivosFijos() },
             { "GetMenu", "/master/api/Toast/DescargaMenus", sp => sp.GetRequiredService<IToastService>().DescargaMenus() },
-            { "EnviarReporteDistribuidoresMelvirix", "/master/api/Melvirix/EnviarReporteDistribuidores", sp => sp.GetRequiredService<IReporteDistribudiresMarcaService>().EnviarReporteDistribuidoresMelvirix() },
+            { "EnviarReporteDistribuidoresMelvirix", "/master/api/Melvirix/EnviarReporteDistribuidores", sp => sp.GetRequiredService<IReporteDistribuidoresMarcaService>().EnviarReporteDistribuidoresMelvirix() },
             { "VerificaCancebilidad", "/master/api/CFDI/VerificaCancebilidad", sp => sp.GetRequiredService<ICFDIService>().ProcesaUuids() },
         };
 

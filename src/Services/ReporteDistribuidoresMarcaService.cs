@@ -15,12 +15,12 @@ namespace WorkerServiceZalleTia.Services
     /// Asks the master API, authenticated with a client-credentials token, to send the dealers'
     /// reports to Melvirix. This class only triggers the request and logs the outcome.
     /// </summary>
-    public class ReporteDistribudiresMarcaService : IReporteDistribudiresMarcaService
+    public class ReporteDistribuidoresMarcaService : IReporteDistribuidoresMarcaService
     {
-        private readonly ILogger<ReporteDistribudiresMarcaService> _logger;
+        private readonly ILogger<ReporteDistribuidoresMarcaService> _logger;
         private readonly IConfiguration _configuration;
 
-        public ReporteDistribudiresMarcaService(ILogger<ReporteDistribudiresMarcaService> logger, IConfiguration configuration)
+        public ReporteDistribuidoresMarcaService(ILogger<ReporteDistribuidoresMarcaService> logger, IConfiguration configuration)
         {
             _logger = logger;
             _configuration = configuration;

@@ -5,7 +5,7 @@ namespace WorkerServiceZalleTia.Interfaces
 	/// <summary>
 	/// Sends the brand dealer report.
 	/// </summary>
-	public interface IReporteDistribudiresMarcaService
+	public interface IReporteDistribuidoresMarcaService
 	{
 		Task EnviarReporteDistribuidoresMelvirix();
 	}

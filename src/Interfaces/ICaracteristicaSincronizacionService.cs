@@ -7,6 +7,6 @@ namespace WorkerServiceZalleTia.Interfaces
     /// </summary>
     public interface ICaracteristicaSincronizacionService
     {
-        Task<bool> Sincronzar();
+        Task<bool> Sincronizar();
     }
 }

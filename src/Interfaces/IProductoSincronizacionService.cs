@@ -7,6 +7,6 @@ namespace WorkerServiceZalleTia.Interfaces
     /// </summary>
     public interface IProductoSincronizacionService
     {
-        Task Sincronzar();
+        Task Sincronizar();
     }
 }

@@ -7,6 +7,6 @@ namespace WorkerServiceZalleTia.Interfaces
     /// </summary>
     public interface IUnidadMedidaSincronizacionService
     {
-        Task<bool> Sincronzar();
+        Task<bool> Sincronizar();
     }
 }

@@ -25,9 +25,9 @@ namespace WorkerServiceZalleTia.Jobs
             // Order matters: characteristics, then units of measure, then products. A false result
             // from any step skips every step after it, so products are sent only after both
             // earlier syncs succeed.
-            if (await _caracteristicaSincronizacionService.Sincronzar())
-                if (await _unidadMedidaSincronizacionService.Sincronzar())
-                    await _productoSincronizacionService.Sincronzar();
+            if (await _caracteristicaSincronizacionService.Sincronizar())
+                if (await _unidadMedidaSincronizacionService.Sincronizar())
+                    await _productoSincronizacionService.Sincronizar();
         }
     }
 }

@@ -33,7 +33,7 @@ namespace WorkerServiceZalleTia.Services
         /// Returns true when nothing is pending, because success starts true and the confirmation
         /// step is skipped. A failed fetch or a failed e-commerce call returns false.
         /// </summary>
-        public async Task<bool> Sincronzar()
+        public async Task<bool> Sincronizar()
         {
             var success = true;
 

@@ -32,7 +32,7 @@ namespace WorkerServiceZalleTia.Services
         /// cases skip the push and the confirmation. If the push fails, Sincronizacion yields an
         /// empty list, and nothing is sent as the confirmation.
         /// </summary>
-        public async Task Sincronzar()
+        public async Task Sincronizar()
         {
             List<ProductoSincronizacionData> productos = await GetSincronizacionData();
             if (productos.Any())

@@ -33,7 +33,7 @@ namespace WorkerServiceZalleTia.Services
         /// result. A failed fetch or a failed e-commerce call returns false, and nothing is sent
         /// for confirmation.
         /// </summary>
-        public async Task<bool> Sincronzar()
+        public async Task<bool> Sincronizar()
         {
             var success = true;
             var data = await GetSincronizacionData();
@@ -51,7 +51,7 @@ namespace WorkerServiceZalleTia.Services
         }
 
         /// <summary>
-        /// Any failure returns null, and Sincronzar reports it as failure. Failures include an
+        /// Any failure returns null, and Sincronizar reports it as failure. Failures include an
         /// HTTP error, Success being false and unreadable JSON.
         /// </summary>
         private async Task<List<UnidadMedidaSincronizacionData>> GetSincronizacionData()

@@ -53,10 +53,6 @@ namespace WorkerServiceZalleTia
                       "", "Inicia Procesamiento del cliente --> " + client.Name, "", FormatoRequest.Text, FormatoRequest.Text,
                       Situacion.Exito, "",client.Name);
 
-                // This list is replaced on the next line; the value that counts is whatever
-                // GetConfigClients returns.
-                lstLayouts = new List<string>();
-
                 lstLayouts = await _parameterService.GetConfigClients(configManager, client.Name);
                
 

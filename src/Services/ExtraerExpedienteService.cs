@@ -162,7 +162,6 @@ namespace WorkerServiceZalleTia.Services
 		/// </summary>
 		private async Task UpdateDMS(ResponseFromZalletiaS content, string dealer)
 		{
-			responseWorker request = new responseWorker();
 			try
 			{
 				_logger.LogInformation(
@@ -176,11 +175,11 @@ namespace WorkerServiceZalleTia.Services
 				var Token = _token.GetTokenServiceApiMaster(url, grant_type, scope, client_id,
 					client_secret);
 				using var client = new RestClient(url);
-				var request2 = new RestRequest(endpoint, Method.Post)
+				var request = new RestRequest(endpoint, Method.Post)
 					.AddHeader("Authorization", "Bearer " + Token.Result)
 					.AddHeader("idDistribuidor", dealer)
 					.AddBody(JsonConvert.SerializeObject(content));
-				RestResponse response = await client.ExecuteAsync(request2);
+				RestResponse response = await client.ExecuteAsync(request);
 				if (response.IsSuccessful && response.StatusCode == HttpStatusCode.OK)
 				{
 					_logger.LogInformation(

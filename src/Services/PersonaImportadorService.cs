@@ -190,9 +190,8 @@ namespace WorkerServiceZalleTia.Services
 
                 if (result.Any())
                 {
-                    string jsonString = JsonConvert.SerializeObject(result);
-                    // The list object is passed instead of jsonString. RestSharp serializes it as
-                    // the request body.
+                    // The list object is passed as it is. RestSharp serializes it as the request
+                    // body.
                     await ConsultaEquivalenciaPersonaZalleTiaSuite(result);
                 }
             }

@@ -85,8 +85,6 @@ namespace WorkerServiceZalleTia.Jobs.ProcesadorSolicitudes
 
                         _logger.LogInformation($"ProcesadorSolicitudesJob. Existen :{pendientes.Count} pendientes por procesar");
 
-                        List<Task> tasks = new List<Task>();
-
                         foreach (var item in pendientes)
                         {
                             _logger.LogInformation($"ProcesadorSolicitudesJob. Iniciando la ejecucion de la transaccion: {item}");

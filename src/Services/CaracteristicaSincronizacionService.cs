@@ -83,9 +83,7 @@ namespace WorkerServiceZalleTia.Services
                     {
                         // Data is re-serialized via ToString and parsed again because the base
                         // response holds it as an untyped payload.
-                        var productosSynchronization = JsonConvert.DeserializeObject<List<CaracteristicaSincronizacionData>>(baseResponse.Data.ToString());
-
-                        return productosSynchronization;
+                        return JsonConvert.DeserializeObject<List<CaracteristicaSincronizacionData>>(baseResponse.Data.ToString());
                     }
                 }
             }

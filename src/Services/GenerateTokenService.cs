@@ -65,11 +65,9 @@ namespace WorkerServiceZalleTia.Services
 			var response = client.Execute(request);
 			if (response.IsSuccessful && response.StatusCode == HttpStatusCode.OK)
 			{
-				var content = response.Content;
-				var dataAuthorization = JsonConvert.DeserializeObject<Dictionary<string, object>>(content);
+				var dataAuthorization = JsonConvert.DeserializeObject<Dictionary<string, object>>(response.Content);
 				// Throws KeyNotFoundException if the 200 response has no access_token field.
-				var Token = dataAuthorization["access_token"].ToString();
-				return Token;
+				return dataAuthorization["access_token"].ToString();
 			}
 
 			throw new Exception("No se pudo obtener el token de ZalleTiaSuite. " + response?.ErrorMessage);

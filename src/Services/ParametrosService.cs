@@ -48,8 +48,7 @@ namespace WorkerServiceZalleTia.Services
 				var ApiResponse = JsonConvert.DeserializeObject<ApiMasterBaseResponse>(response.Content.ToString());
 				if (ApiResponse.Success)
 				{
-					var ConfigClientsResponse = JsonConvert.DeserializeObject<List<string>>(ApiResponse.Data.ToString());
-					return ConfigClientsResponse;
+					return JsonConvert.DeserializeObject<List<string>>(ApiResponse.Data.ToString());
 				}
 				else
 					throw new Exception(String.Join(",", ApiResponse.Errors.ToList()));
@@ -58,7 +57,7 @@ namespace WorkerServiceZalleTia.Services
 			catch (Exception ex)
 			{
 				_logger.LogError(ex, ex.Message);
-				return null; ;
+				return null;
 			}
 		}
 

@@ -33,7 +33,7 @@ namespace WorkerServiceZalleTia.Services
             // An empty catalogue or a failed first page ends the run without sending anything.
             if (cargaInicial != null && cargaInicial.Registros > 0)
             {
-                _logger.LogInformation(string.Format("Bloque de productos [{0} --> {1}]", Convert.ToInt32(paginaInicial), cargaInicial.Response.Productos.Count));
+                _logger.LogInformation(string.Format("Bloque de productos [{0} --> {1}]", paginaInicial, cargaInicial.Response.Productos.Count));
                 await SendCargaInicialProductoToECommerce(cargaInicial.Response);
 
                 // Worked example: 250 records with a page size of 100 gives 2.5, which rounds up
@@ -51,7 +51,7 @@ namespace WorkerServiceZalleTia.Services
                         // requested. The total is never recounted while paging.
                         if (cargaInicial2 != null)
                         {
-                            _logger.LogInformation(string.Format("Bloque de productos [{0} --> {1}]", Convert.ToInt32(pagina), cargaInicial2.Response.Productos.Count));
+                            _logger.LogInformation(string.Format("Bloque de productos [{0} --> {1}]", pagina, cargaInicial2.Response.Productos.Count));
                             await SendCargaInicialProductoToECommerce(cargaInicial2.Response);
                         }
                     }
@@ -80,8 +80,7 @@ namespace WorkerServiceZalleTia.Services
                     var resultado = JsonConvert.DeserializeObject<ApiMasterBaseResponse>(response.Content.ToString());
                     if (resultado.Success)
                     {
-                        var cargaInicial = JsonConvert.DeserializeObject<ProductoCargaInicialResponse>(resultado.Data.ToString());
-                        return cargaInicial;
+                        return JsonConvert.DeserializeObject<ProductoCargaInicialResponse>(resultado.Data.ToString());
                     }
                 }
                 return null;

@@ -68,8 +68,7 @@ namespace WorkerServiceZalleTia.Services
                     {
                         // Data arrives as a nested JSON value. It is turned back into text and
                         // parsed a second time into the product list.
-                        List<ProductoSincronizacionData> data = JsonConvert.DeserializeObject<List<ProductoSincronizacionData>>(wsRespuesta.Data.ToString());
-                        return data;
+                        return JsonConvert.DeserializeObject<List<ProductoSincronizacionData>>(wsRespuesta.Data.ToString());
                     }
                 }
             }

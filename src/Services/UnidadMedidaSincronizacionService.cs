@@ -70,8 +70,7 @@ namespace WorkerServiceZalleTia.Services
                     {
                         // Data comes back as an untyped object, so it is turned back into JSON
                         // text and parsed again into the typed list.
-                        var data = JsonConvert.DeserializeObject<List<UnidadMedidaSincronizacionData>>(response.Data.ToString());
-                        return data;
+                        return JsonConvert.DeserializeObject<List<UnidadMedidaSincronizacionData>>(response.Data.ToString());
                     }
                 }
             }

@@ -37,17 +37,17 @@ namespace WorkerServiceZalleTia.Services
         {
             var success = true;
 
-            var productos = await GetSincronizacionData();
+            var caracteristicas = await GetSincronizacionData();
 
             // A failed fetch yields null and is reported as failure.
-            if (productos == null)
+            if (caracteristicas == null)
             {
                 return false;
             }
 
-            if (productos.Any())
+            if (caracteristicas.Any())
             {
-                var sincronizacionResultado = await Sincronizacion(productos);
+                var sincronizacionResultado = await Sincronizacion(caracteristicas);
 
                 // A failed e-commerce call returns an empty list; nothing is confirmed to the
                 // master API and the step fails.
@@ -99,7 +99,7 @@ namespace WorkerServiceZalleTia.Services
         /// Returns an empty list on any failure, including when Finalizado is false or Object is
         /// null.
         /// </summary>
-        private async Task<List<ConfirmaSincronizacionResponse>> Sincronizacion(object productos)
+        private async Task<List<ConfirmaSincronizacionResponse>> Sincronizacion(object caracteristicas)
         {
             var data = new List<ConfirmaSincronizacionResponse>();
 
@@ -111,7 +111,7 @@ namespace WorkerServiceZalleTia.Services
 
                 request.AddHeader("Content-Type", "application/json");
 
-                request.AddJsonBody(productos);
+                request.AddJsonBody(caracteristicas);
 
                 var response = await client.ExecutePostAsync(request);
 

@@ -59,18 +59,18 @@ namespace WorkerServiceZalleTia.Services
             try
             {
                 using var maestroAPIClient = new RestClient(_configuration["Servicios:ApiMaster:UrlBase"]);
-                var productosGetUM = new RestRequest(_configuration["Servicios:ApiMaster:GetSincronizacionUnidadMedida"], Method.Get);
+                var request = new RestRequest(_configuration["Servicios:ApiMaster:GetSincronizacionUnidadMedida"], Method.Get);
                 // The IdDealer header chooses which dealer's units the master API returns.
-                productosGetUM.AddHeader("IdDealer", _configuration["Servicios:ApiMaster:IdDealer"]);
-                var productosUM = await maestroAPIClient.ExecuteAsync(productosGetUM);
-                if (productosUM.IsSuccessful)
+                request.AddHeader("IdDealer", _configuration["Servicios:ApiMaster:IdDealer"]);
+                var response = await maestroAPIClient.ExecuteAsync(request);
+                if (response.IsSuccessful)
                 {
-                    var response = JsonConvert.DeserializeObject<ApiMasterBaseResponse>(productosUM.Content.ToString());
-                    if (response.Success)
+                    var baseResponse = JsonConvert.DeserializeObject<ApiMasterBaseResponse>(response.Content.ToString());
+                    if (baseResponse.Success)
                     {
                         // Data comes back as an untyped object, so it is turned back into JSON
                         // text and parsed again into the typed list.
-                        return JsonConvert.DeserializeObject<List<UnidadMedidaSincronizacionData>>(response.Data.ToString());
+                        return JsonConvert.DeserializeObject<List<UnidadMedidaSincronizacionData>>(baseResponse.Data.ToString());
                     }
                 }
             }
@@ -85,17 +85,17 @@ namespace WorkerServiceZalleTia.Services
         /// Posts the list as JSON. Returns an empty list on any failure, or when Finalizado is
         /// false or Object is null.
         /// </summary>
-        private async Task<List<ConfirmaSincronizacionResponse>> Sincronizacion(object productos)
+        private async Task<List<ConfirmaSincronizacionResponse>> Sincronizacion(object unidadesMedida)
         {
             var data = new List<ConfirmaSincronizacionResponse>();
 
             try
             {
                 using var ecommClient = new RestClient(_configuration["Servicios:ECommerceAPI:UrlBase"]);
-                var editGrupos = new RestRequest(_configuration["Servicios:ECommerceAPI:SincronizaUnidadesMedida"], Method.Post);
-                editGrupos.AddHeader("Content-Type", "application/json");
-                editGrupos.AddJsonBody(productos, "application/json");
-                var response = await ecommClient.ExecutePostAsync(editGrupos);
+                var request = new RestRequest(_configuration["Servicios:ECommerceAPI:SincronizaUnidadesMedida"], Method.Post);
+                request.AddHeader("Content-Type", "application/json");
+                request.AddJsonBody(unidadesMedida, "application/json");
+                var response = await ecommClient.ExecutePostAsync(request);
                 if (response.IsSuccessful)
                 {
                     var result = JsonConvert.DeserializeObject<ECommerceApiBaseResponse>(response.Content.ToString());
@@ -123,16 +123,16 @@ namespace WorkerServiceZalleTia.Services
             try
             {
                 using var maestroAPIClient = new RestClient(_configuration["Servicios:ApiMaster:UrlBase"]);
-                var productosPostCS = new RestRequest(_configuration["Servicios:ApiMaster:ConfirmaSincronizacionUnidadMedida"], Method.Post);
-                productosPostCS.AddHeader("Content-Type", "application/json");
-                productosPostCS.AddHeader("IdDealer", _configuration["Servicios:ApiMaster:IdDealer"]);
-                productosPostCS.AddJsonBody(productos, "application/json");
-                var productosUMIDsPostCS = await maestroAPIClient.ExecutePostAsync(productosPostCS);
-                if (productosUMIDsPostCS.IsSuccessful)
+                var request = new RestRequest(_configuration["Servicios:ApiMaster:ConfirmaSincronizacionUnidadMedida"], Method.Post);
+                request.AddHeader("Content-Type", "application/json");
+                request.AddHeader("IdDealer", _configuration["Servicios:ApiMaster:IdDealer"]);
+                request.AddJsonBody(productos, "application/json");
+                var response = await maestroAPIClient.ExecutePostAsync(request);
+                if (response.IsSuccessful)
                 {
-                    var response = JsonConvert.DeserializeObject<ApiMasterBaseResponse>(productosUMIDsPostCS.Content.ToString());
+                    var baseResponse = JsonConvert.DeserializeObject<ApiMasterBaseResponse>(response.Content.ToString());
 
-                    return response.Success;
+                    return baseResponse.Success;
                 }
             }
             catch (Exception ex)

@@ -28,9 +28,9 @@ namespace WorkerServiceZalleTia.Services
 		{
 			try
 			{
-				HttpClientHandler handlder = new HttpClientHandler();
+				HttpClientHandler handler = new HttpClientHandler();
 
-				using HttpClient client = new HttpClient(handlder);
+				using HttpClient client = new HttpClient(handler);
 				client.BaseAddress = new Uri(configManager.KeysSettings.ServiceApiUrl);
 
 				// disposeHttpClient is false, so RestClient leaves the HttpClient undisposed when it

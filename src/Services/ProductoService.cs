@@ -46,13 +46,13 @@ namespace WorkerServiceZalleTia.Services
                     paginaInicial++;
                     for (int pagina = paginaInicial; pagina <= paginas; pagina++)
                     {
-                        ProductoCargaInicialResponse cargaInicial2 = await GetCargarInicialProducto(pagina, tamanioPagina);
+                        ProductoCargaInicialResponse cargaPagina = await GetCargarInicialProducto(pagina, tamanioPagina);
                         // A page that fails to load is skipped and the remaining pages are still
                         // requested. The total is never recounted while paging.
-                        if (cargaInicial2 != null)
+                        if (cargaPagina != null)
                         {
-                            _logger.LogInformation(string.Format("Bloque de productos [{0} --> {1}]", pagina, cargaInicial2.Response.Productos.Count));
-                            await SendCargaInicialProductoToECommerce(cargaInicial2.Response);
+                            _logger.LogInformation(string.Format("Bloque de productos [{0} --> {1}]", pagina, cargaPagina.Response.Productos.Count));
+                            await SendCargaInicialProductoToECommerce(cargaPagina.Response);
                         }
                     }
                 }
